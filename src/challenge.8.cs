@@ -325,7 +325,7 @@ private string Word17Dictionary(string selWord) {
     if (isMultiplayer) {
         // The caller's word is taken as is, with no trimming or case change, so the lookup below
         // depends on it already being in glossary form.
-        this.word = selWord;
+        word = selWord;
     } else {
         // Random.Range with int arguments excludes the upper bound, so index falls in 0..Count-1
         // and never goes past the last entry. Each entry has the same chance of being picked,
@@ -336,16 +336,16 @@ private string Word17Dictionary(string selWord) {
         // steps. The order it walks is whatever order the Dictionary enumerates in, not a
         // guaranteed insertion order. That order only matters for which index maps to which word;
         // the uniform chance per entry is unaffected.
-        this.word = words.ElementAt(index).Key;
+        word = words.ElementAt(index).Key;
     }
 	// This lookup runs in both branches, so in multiplayer selWord must match a glossary key
 	// exactly, including case, since keys are upper-case and the default comparer is
 	// case-sensitive. A word missing from the glossary throws KeyNotFoundException here, and a
 	// null word throws ArgumentNullException. Either exception leaves this.word already assigned
 	// but wordMeaning holding its previous value.
-	this.wordMeaning = words[word];
+	wordMeaning = words[word];
     // The same value just stored in this.word is returned, so callers can use either the field or
     // the return value.
-    return this.word;
+    return word;
 }
 }

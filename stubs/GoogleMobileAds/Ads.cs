@@ -1,0 +1,92 @@
+// Stand-in for Google Mobile Ads (not the real SDK): ads load at once; a rewarded video pays its
+// reward and closes as soon as it is shown; what was shown is recorded in Shown.
+using System;
+using System.Collections.Generic;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static readonly List<string> Shown = new List<string>();
+
+        public static void Initialize(string appId) { }
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build() { return new AdRequest(); }
+        }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type = "reward";
+        public double Amount = 1;
+    }
+
+    public enum AdSize { Banner, SmartBanner }
+
+    public enum AdPosition { Top, Bottom }
+
+    public class BannerView
+    {
+        public bool IsLoaded, IsDestroyed;
+
+        public BannerView(string adUnitId, AdSize size, AdPosition position) { }
+
+        public void LoadAd(AdRequest request)
+        {
+            IsLoaded = true;
+            MobileAds.Shown.Add("banner");
+        }
+
+        public void Destroy() { IsDestroyed = true; }
+    }
+
+    public class InterstitialAd
+    {
+        bool loaded;
+
+        public InterstitialAd(string adUnitId) { }
+
+        public void LoadAd(AdRequest request) { loaded = true; }
+
+        public bool IsLoaded() { return loaded; }
+
+        public void Show()
+        {
+            loaded = false;
+            MobileAds.Shown.Add("interstitial");
+        }
+
+        public void Destroy() { loaded = false; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        static RewardBasedVideoAd instance;
+        bool loaded;
+
+        public static RewardBasedVideoAd Instance
+        {
+            get { return instance ?? (instance = new RewardBasedVideoAd()); }
+        }
+
+        public event EventHandler<Reward> OnAdRewarded;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        public void LoadAd(AdRequest request, string adUnitId) { loaded = true; }
+
+        public bool IsLoaded() { return loaded; }
+
+        public void Show()
+        {
+            loaded = false;
+            MobileAds.Shown.Add("rewarded");
+            OnAdRewarded?.Invoke(this, new Reward());
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for Unity IAP (not the real package).
+namespace UnityEngine.Purchasing
+{
+    internal static class PurchasingStandIn { }
+}
