@@ -782,6 +782,7 @@ public class gameController : MonoBehaviour
         setPos();
         LetterTileInstantiation();
         EmptyTileInstantiation();
+        if (savPlayerStats["level"] >= 20) StartCoroutine(CalculateMinimumMOves());
     }
 
     void ReshuffleIfFinalPosIsSolved()
@@ -1097,6 +1098,7 @@ public class gameController : MonoBehaviour
         {
             totalMoves = UnityEngine.Random.Range(7, 13);
         }
+        movesText.text = totalMoves.ToString();
         if (wordOri.Length < 8)
         {
             List<int> sortedRow = new List<int>();
@@ -2162,6 +2164,7 @@ public class gameController : MonoBehaviour
         TimeSpan diff = currentTime.Subtract(lastTime);
 
         double diffInMin = diff.TotalMinutes;
+        int heartsBefore = savPlayerStats["hearts"];
         if (savPlayerStats["hearts"] == 2 && diffInMin > 29)
         {
             savPlayerStats["hearts"] = 3;
@@ -2213,6 +2216,7 @@ public class gameController : MonoBehaviour
             savPlayerStats["hearts"] = 3;
             timeToNextHrt = "FULL";
         }
+        if (savPlayerStats["hearts"] > heartsBefore && savPlayerStats["hearts"] < 3) savPlayerHeartTimer = lastTime.AddMinutes(30 * (savPlayerStats["hearts"] - heartsBefore)).ToString("yyyyMMddHHmm");
         if (timeToNextHrt.Length == 2)
         {
             timeToNextHrt = "0:" + timeToNextHrt;
