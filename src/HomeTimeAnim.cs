@@ -160,8 +160,6 @@ public class HomeTimeAnim : MonoBehaviour {
 
 		var aCurrentUser = Firebase.Auth.FirebaseAuth.DefaultInstance;
 
-		cUser = aCurrentUser.CurrentUser;
-
 		// Up to four attempts, each after a 10-second wait, so the photo is fetched 10 seconds
 		// after the start at the earliest and 40 seconds at the latest. Setting countTry to 4 ends
 		// the loop after a successful attempt.
@@ -169,6 +167,7 @@ public class HomeTimeAnim : MonoBehaviour {
 			yield return new WaitForSeconds (10f);
 
 			if (Facebook.Unity.FB.IsLoggedIn) { 
+				cUser = aCurrentUser.CurrentUser;
 
 				/// Get user picture
 

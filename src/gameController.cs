@@ -1124,7 +1124,7 @@ public class gameController : MonoBehaviour
             }
             gameLayout(sortedColumn, sortedRow, wordOri, setPos);
         }
-        letterBoard.SetActive(false);
+        letterBoard.SetActive(wordsBagScript.hasPLayerSaidGo);
     }
 
     private void RunOnceInUpdate()
@@ -1970,6 +1970,7 @@ public class gameController : MonoBehaviour
             {
                 challenge.solvedWordList.Add(word);
                 saveLoadManager.SaveWordList();
+                HomeTimeAnim.isChallengeOn = false;
             }
             
             StartCoroutine(ScoreMultiply());
