@@ -107,6 +107,7 @@ namespace Facebook.Unity
             if (callback != null) callback(new Result { AccessToken = AccessToken.CurrentAccessToken, ResultDictionary = new Dictionary<string, object>() });
         }
 
+        // Not called by the game; tests log out so that the next launch starts logged out.
         public static void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
