@@ -78,7 +78,7 @@ public class multiplayerLogin : MonoBehaviour
 
     public void FaceBookFriendsInvite()
     {
-        FB.AppRequest("Come and play Jumble Twist with me!", null, null, null, null, "", "Invite Friends", OnInviteSent);
+        FB.AppRequest("Come and play this word game with me!", null, null, null, null, "", "Invite Friends", OnInviteSent);
     }
 
     /// <summary>
