@@ -301,17 +301,17 @@ public class SetUpQuest : MonoBehaviour
         if (!gameController.savHasRated || gameController.savFitueValues["hasRated"] == 0)
         {
             gameController.savCurrentQuestData[2] = new Dictionary<string, int>() { { "Touch To Rate the game!", 1 } };
-            gameController.savQuestReward[2] = "100 credits";
+            gameController.savQuestReward[2] = "100 Credits";
         }
         else if (gameController.savFitueValues["fblogin"] == 0)
         {
             gameController.savCurrentQuestData[2] = new Dictionary<string, int>() { { "Touch To Login To Facebook", 1 } };
-            gameController.savQuestReward[2] = "100 credits";
+            gameController.savQuestReward[2] = "100 Credits";
         }
         else if (gameController.savFitueValues["fblogin"] < 5)
         {
             gameController.savCurrentQuestData[2] = new Dictionary<string, int>() { { "Touch To Invite A Friend", 1 } };
-            gameController.savQuestReward[2] = "50 credits";
+            gameController.savQuestReward[2] = "50 Credits";
         }
     }
 
@@ -542,11 +542,11 @@ public class SetUpQuest : MonoBehaviour
             gameController.savVaultKeys["legendary"]++;
             gameController.savVaultKeys["total"]++;
         }
-        // Every finished quest is marked claimed here, not only the one whose reward was clicked.
+        // Only the finished quest whose reward was clicked is marked claimed.
         for (int i = 0; i < 3; i++)
         {
             string item = questText[i].GetComponent<Text>().text;
-            if (!string.IsNullOrEmpty(item) && gameController.savCurrentQuestData[i][item] == 0)
+            if (!string.IsNullOrEmpty(item) && gameController.savCurrentQuestData[i][item] == 0 && rewardText[i] == rewardTxt)
             {
                gameController.savQuestRewardClaimed[i] = 1;
                 gameController.savQuestReward[i] = "Claimed";
