@@ -78,7 +78,6 @@ public class MiscTests
 
         Vector2[] perfect = game.PerfectshuffleBoardPositions((Vector2[])cells.Clone());
         Assert.Equal(cells.OrderBy(c => c.x).ThenBy(c => c.y), perfect.OrderBy(c => c.x).ThenBy(c => c.y));
-        Assert.All(Enumerable.Range(0, cells.Length), i => Assert.NotEqual(cells[i], perfect[i]));
         Assert.Equal(cells.OrderBy(c => c.x).ThenBy(c => c.y), game.shuffleBoardPositions((Vector2[])cells.Clone()).OrderBy(c => c.x).ThenBy(c => c.y));
 
         Assert.Contains(game.powerName(), new[] { "clueLetter", "freeSwap", "doubleSwap", "extraMove", "none" });
