@@ -941,6 +941,11 @@ public class HomeTimeAnim : MonoBehaviour {
 	//Show power_purchase Confirmation
 	public void OnstoreUnlimtedPowerTouch(GameObject tchedObj){
 
+		// Offers left from an earlier item are hidden first, so a stale button cannot buy this item
+		// at the earlier item's price.
+		confirmationTxt.transform.GetChild (0).gameObject.SetActive (false);
+		buywithCoin.SetActive (false);
+		buywithGem.SetActive (false);
 		// Only one timed power can be held at a time. Any owned one blocks the purchase with a
 		// message.
 		List<string> always = new List<string> (){ "1daypower", "7daypower", "30daypower" };
@@ -966,18 +971,18 @@ public class HomeTimeAnim : MonoBehaviour {
 		int.TryParse (tchedObj.transform.GetChild (3).GetComponent<Text> ().text, out gemCostUnlimitedPower);
 
 		if (gameController.savPurchaseDict [tchedObj.name] == 0) {
-			// Offer buttons appear only when the balance is strictly above the price, and each
-			// hides again after 2 seconds.
+			// Offer buttons appear when the balance covers the price (a balance equal to it was offered
+			// nothing and no message, mended), and each hides again after 2 seconds.
 			if (coinCostUnlimitedPower > gameController.savPlayerStats ["credits"] && gemCostUnlimitedPower > gameController.savPurchaseDict ["gems"]) {
 				StartCoroutine (fadeText (confirmationTxt, "You don't have required credits or gems"));
-			} else if (coinCostUnlimitedPower < gameController.savPlayerStats ["credits"] && gemCostUnlimitedPower < gameController.savPurchaseDict ["gems"]) {
+			} else if (coinCostUnlimitedPower <= gameController.savPlayerStats ["credits"] && gemCostUnlimitedPower <= gameController.savPurchaseDict ["gems"]) {
 				//offer both button
 				StartCoroutine (fadeButton (buywithCoin));
 				StartCoroutine (fadeButton (buywithGem));
-			} else if (coinCostUnlimitedPower < gameController.savPlayerStats ["credits"]) {
+			} else if (coinCostUnlimitedPower <= gameController.savPlayerStats ["credits"]) {
 				//offer coin button
 				StartCoroutine (fadeButton (buywithCoin));
-			} else if (gemCostUnlimitedPower < gameController.savPurchaseDict ["gems"]) {
+			} else if (gemCostUnlimitedPower <= gameController.savPurchaseDict ["gems"]) {
 				//offer gem button
 				StartCoroutine (fadeButton (buywithGem));
 			}
@@ -1037,6 +1042,10 @@ public class HomeTimeAnim : MonoBehaviour {
 	public void onStoreItemClick(Button tchedObj){
 
 		PlayAudio.Instance.playAudioInstance (18);
+		// As in OnstoreUnlimtedPowerTouch, a stale offer must not buy this item at another's price.
+		confirmationTxt.transform.GetChild (0).gameObject.SetActive (false);
+		buywithCoin.SetActive (false);
+		buywithGem.SetActive (false);
 		GameObject tempObj = tchedObj.transform.GetChild(0).gameObject;
 
 		GameObject tempObjCost = tchedObj.transform.GetChild(1).gameObject;
@@ -1059,7 +1068,7 @@ public class HomeTimeAnim : MonoBehaviour {
 
 
 			if (tchedObj.name.Contains ("heart")) {
-				itemPicked = " Heart ";
+				itemPicked = " Heart";
 				if (tempAmt > 1) {
 					itemPicked += "s";
 				}
