@@ -1126,7 +1126,7 @@ public class gameController : MonoBehaviour
             }
             gameLayout(sortedColumn, sortedRow, wordOri, setPos);
         }
-        letterBoard.SetActive(false);
+        letterBoard.SetActive(wordsBagScript.hasPLayerSaidGo);
     }
 
     private void RunOnceInUpdate()
@@ -1972,6 +1972,7 @@ public class gameController : MonoBehaviour
             {
                 challenge.solvedWordList.Add(word);
                 saveLoadManager.SaveWordList();
+                HomeTimeAnim.isChallengeOn = false;
             }
             
             StartCoroutine(ScoreMultiply());
