@@ -40,7 +40,7 @@ public partial class challenge : MonoBehaviour {
             { "MU", "The 12Th Letter Of The Greek Alphabet"},
             { "AS", "Used To Convey Relative Extend Or Degree"},
             { "PI", "The 16Th Letter Of The Greek Alphabet"},
-            { "aw", "An Exclamation"},
+            { "AW", "An Exclamation"},
             { "ER", "An Expression Of Hesitation"},
             { "DO", "The Syllable Naming The First (Tonic) Note Of Any Major Scale In Solmization"},
             { "RE", "The Syllable Naming The Second (Supertonic) Note Of Any Major Scale In Solmization"},

@@ -83,7 +83,7 @@ public class FacebookTests : IDisposable
         Assert.Equal("A small domesticated carnivore", Text("Trivia"));
         Assert.Equal("2", Text("PickAnotherCost"));
         TestGame.Run("click GoButton", "wait 1");
-        TestGame.Run(SolveBoard("CAT"));
+        TestGame.Run(TestGame.SolveBoard("CAT"));
         TestGame.Run("wait 1");
         Assert.Equal("Sucess", Text("ChallengeText"));
 
@@ -100,7 +100,7 @@ public class FacebookTests : IDisposable
         TestGame.Launch();
         TestGame.Run("wait 1", "click SocialButton", "click FacebookLoginButton", "click LaterButton", "click PlayChallengeButton", "wait 1");
         Assert.True(gameController.gameControllerScript.letterBoard.activeInHierarchy);
-        TestGame.Run(SolveBoard("CAT"));
+        TestGame.Run(TestGame.SolveBoard("CAT"));
         TestGame.Run("wait 1");
         Assert.Equal("Sucess", Text("ChallengeText"));
     }
@@ -133,37 +133,4 @@ public class FacebookTests : IDisposable
     static GameObject Find(string name) => Player.AllObjects.First(go => go.name == name);
 
     static string Text(string name) => Player.FindActive(name).GetComponent<Text>().text;
-
-    // The slides that solve the board (breadth-first), the word's cells in gameLayout's order.
-    static string[] SolveBoard(string word)
-    {
-        Transform board = gameController.gameControllerScript.letterBoard.transform;
-        var cells = new Dictionary<(int x, int y), char>();
-        for (int i = 0; i < board.childCount; i++)
-        {
-            GameObject tile = board.GetChild(i).gameObject;
-            Vector3 p = tile.transform.localPosition;
-            if (tile.activeSelf && (tile.tag == "letter" || tile.tag == "emptySlot"))
-                cells[((int)Math.Round(p.x), (int)Math.Round(p.y))] = tile.tag == "letter" ? tile.GetComponent<SpriteRenderer>().sprite.name[0] : '_';
-        }
-        var keys = cells.Keys.OrderBy(c => c).ToList();
-        var paths = new Dictionary<string, List<string>> { { string.Concat(keys.Select(k => cells[k])), new List<string>() } };
-        var queue = new Queue<string>(paths.Keys);
-        while (queue.Count > 0)
-        {
-            string s = queue.Dequeue();
-            if (word.Select((ch, i) => (ch, i)).All(t => s[keys.IndexOf((t.i % 3 - 1, 1 - t.i / 3))] == t.ch)) return paths[s].ToArray();
-            for (int a = 0; a < keys.Count; a++)
-                for (int b = 0; b < keys.Count; b++)
-                    if (s[a] != '_' && s[b] == '_' && Math.Abs(keys[a].x - keys[b].x) + Math.Abs(keys[a].y - keys[b].y) == 1)
-                    {
-                        char[] n = s.ToCharArray(); n[b] = s[a]; n[a] = '_';
-                        string t = new string(n);
-                        if (paths.ContainsKey(t)) continue;
-                        paths[t] = paths[s].Append($"drag {keys[a].x},{keys[a].y} {keys[b].x},{keys[b].y}").ToList();
-                        queue.Enqueue(t);
-                    }
-        }
-        return null;
-    }
 }

@@ -8,15 +8,6 @@ using Xunit;
 
 public class HomeTests
 {
-    // A profile made through the game's own save path; the game is then launched on it.
-    static void LaunchProfile(Action set)
-    {
-        string save = TestGame.Launch();
-        set();
-        saveLoadManager.savePlayer();
-        TestGame.Launch(save);
-    }
-
     // Saves through the settings panel's restart (a scene reload), then relaunches on the same folder.
     static void RestartAndRelaunch()
     {
@@ -31,7 +22,7 @@ public class HomeTests
     [Fact]
     public void StoreSellsHeartsPowerCellsAndAPowerShellThatStayAfterAReload()
     {
-        LaunchProfile(() =>
+        TestGame.LaunchProfile(() =>
         {
             gameController.savPlayerStats["credits"] = 1000;
             gameController.savPlayerStats["hearts"] = 1;
@@ -74,7 +65,7 @@ public class HomeTests
     [Fact]
     public void OnlyOnePowerShellIsHeldUntilItExpires()
     {
-        LaunchProfile(() =>
+        TestGame.LaunchProfile(() =>
         {
             gameController.savPlayerStats["credits"] = 500;
             gameController.savPurchaseDict["1daypower"] = 1;
@@ -94,7 +85,7 @@ public class HomeTests
     [Fact]
     public void KeyVaultSellsAKeyAndOpensAnotherForThreeRewardCards()
     {
-        LaunchProfile(() =>
+        TestGame.LaunchProfile(() =>
         {
             gameController.savPlayerStats["credits"] = 2000;
             gameController.savVaultKeys["skeleton"] = 1;
@@ -121,7 +112,7 @@ public class HomeTests
     [Fact]
     public void SkillTreeActivatesATalentWithShardsAndResetsIt()
     {
-        LaunchProfile(() =>
+        TestGame.LaunchProfile(() =>
         {
             gameController.savPlayerStats["credits"] = 2000;
             gameController.savPowerShard["current"] = 3;
@@ -148,7 +139,7 @@ public class HomeTests
     [Fact]
     public void TalentsNeedShardsAndTheirResetNeeds2000Credits()
     {
-        LaunchProfile(() => gameController.savPlayerStats["credits"] = 1999);
+        TestGame.LaunchProfile(() => gameController.savPlayerStats["credits"] = 1999);
         TestGame.Run("wait 1", "click SkillTreeButton", "click longswap1", "click ResetTalentsButton");
         Assert.False(Obj("ActivateTalentButton").activeSelf);
         Assert.Equal("You Don't have 2000 credits", Text("ResetMessage"));
@@ -158,7 +149,7 @@ public class HomeTests
     [Fact]
     public void MedalsShowGreyedLockedOnesZoomAndPopUp()
     {
-        LaunchProfile(() => gameController.savPlayerMedals.Add(3));
+        TestGame.LaunchProfile(() => gameController.savPlayerMedals.Add(3));
         TestGame.Run("wait 1", "click MedalsButton");
         Assert.False(Obj("NoMedalsYet").activeSelf);
         Assert.False(Obj("Medal1").GetComponent<Button>().enabled);

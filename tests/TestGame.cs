@@ -41,6 +41,62 @@ static class TestGame
         return output.ToString();
     }
 
+    /// <summary>A profile made through the game's own save path; the game is then launched on it.</summary>
+    public static void LaunchProfile(Action set)
+    {
+        string save = Launch();
+        set();
+        saveLoadManager.savePlayer();
+        Launch(save);
+    }
+
+    /// <summary>The letter board by cell: each active letter's character, '_' for an active empty slot.</summary>
+    public static Dictionary<(int x, int y), char> Board()
+    {
+        Transform board = gameController.gameControllerScript.letterBoard.transform;
+        var cells = new Dictionary<(int x, int y), char>();
+        for (int i = 0; i < board.childCount; i++)
+        {
+            GameObject tile = board.GetChild(i).gameObject;
+            Vector3 p = tile.transform.localPosition;
+            if (tile.activeSelf && (tile.tag == "letter" || tile.tag == "emptySlot"))
+                cells[((int)Math.Round(p.x), (int)Math.Round(p.y))] = tile.tag == "letter" ? tile.GetComponent<SpriteRenderer>().sprite.name[0] : '_';
+        }
+        return cells;
+    }
+
+    /// <summary>The cell of the word's i-th letter once solved, in gameLayout's order (3x3 grid, 5x5 from 8 letters).</summary>
+    public static (int x, int y) Target(string word, int i)
+    {
+        int side = word.Length < 8 ? 3 : 5;
+        return (i % side - side / 2, side / 2 - i / side);
+    }
+
+    /// <summary>The fewest slides (drag commands) that solve the board, breadth-first.</summary>
+    public static string[] SolveBoard(string word)
+    {
+        var cells = Board();
+        var keys = cells.Keys.OrderBy(c => c).ToList();
+        var paths = new Dictionary<string, List<string>> { { string.Concat(keys.Select(k => cells[k])), new List<string>() } };
+        var queue = new Queue<string>(paths.Keys);
+        while (queue.Count > 0)
+        {
+            string s = queue.Dequeue();
+            if (word.Select((ch, i) => (ch, i)).All(t => s[keys.IndexOf(Target(word, t.i))] == t.ch)) return paths[s].ToArray();
+            for (int a = 0; a < keys.Count; a++)
+                for (int b = 0; b < keys.Count; b++)
+                    if (s[a] != '_' && s[b] == '_' && Math.Abs(keys[a].x - keys[b].x) + Math.Abs(keys[a].y - keys[b].y) == 1)
+                    {
+                        char[] n = s.ToCharArray(); n[b] = s[a]; n[a] = '_';
+                        string t = new string(n);
+                        if (paths.ContainsKey(t)) continue;
+                        paths[t] = paths[s].Append($"drag {keys[a].x},{keys[a].y} {keys[b].x},{keys[b].y}").ToList();
+                        queue.Enqueue(t);
+                    }
+        }
+        return null;
+    }
+
     public static List<string> Exceptions
     {
         get { return Player.Log.Where(l => l.type == LogType.Exception).Select(l => l.message).ToList(); }
