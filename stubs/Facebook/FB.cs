@@ -83,16 +83,7 @@ namespace Facebook.Unity
 
         static string RequestsFolder
         {
-            get
-            {
-                string folder = Environment.GetEnvironmentVariable("FACEBOOK_REQUESTS_PATH");
-                if (string.IsNullOrEmpty(folder))
-                {
-                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "wordgame-facebook");
-                }
-                Directory.CreateDirectory(folder);
-                return folder;
-            }
+            get { return UnityStandIn.Settings.Folder("FACEBOOK_REQUESTS_PATH", "wordgame-facebook"); }
         }
 
         public static bool IsLoggedIn

@@ -51,16 +51,7 @@ namespace GooglePlayGames
     {
         static string Folder
         {
-            get
-            {
-                string folder = Environment.GetEnvironmentVariable("PLAYGAMES_CLOUD_PATH");
-                if (string.IsNullOrEmpty(folder))
-                {
-                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "wordgame-cloud");
-                }
-                Directory.CreateDirectory(folder);
-                return folder;
-            }
+            get { return UnityStandIn.Settings.Folder("PLAYGAMES_CLOUD_PATH", "wordgame-cloud"); }
         }
 
         public void ReadBinaryData(string fileName, Action<bool, byte[]> completed)
