@@ -259,7 +259,7 @@ public class UnityIOSBridge : MonoBehaviour
 		Debug.Log("Byte Array sent to iOS");
 	}
 
-	static int CalculateGameVariation()
+	internal static int CalculateGameVariation()
 	{
 		// Maps level to a tier: up to 1 gives 1, 2-19 gives 2, 20-49 gives 3, 50-99 gives 4,
 		// 100-149 gives 5, 150-200 gives 6, above 200 gives 7. Level 120 gives 5. The branches
