@@ -139,6 +139,10 @@ public static class Commands
                 output.WriteLine(go.name + ": " + t.text.Replace("\n", " / "));
         }
         ShowBoard(output);
+        GameObject opponent = Player.FindActive("OpponentProgressTop");
+        if (opponent != null)   // multiplayer: the opponent's letters in place, as its slot images show them
+            output.WriteLine("opponent progress: " + string.Join(" ", opponent.GetComponentsInChildren<Image>()
+                .Select(i => i.sprite == null ? "." : i.sprite.name == "slot" ? "_" : i.sprite.name)));
         foreach (string box in Player.GuiBoxes.Where(b => !string.IsNullOrEmpty(b)))
         {
             output.WriteLine("gui:");
