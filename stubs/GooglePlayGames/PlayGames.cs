@@ -119,6 +119,7 @@ namespace GooglePlayGames
             this.listener = listener;
             connected = peerGone = false;
             waited = 0;
+            if (room != null) room.Leave();   // a quick game still waiting from before
             room = new RoomFolder();
             room.Seek(variant);
             PlayGamesHelperObject.CreateObject();
