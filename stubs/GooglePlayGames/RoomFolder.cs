@@ -23,15 +23,7 @@ namespace UnityStandIn
 
         public static string DefaultRoot
         {
-            get
-            {
-                string folder = Environment.GetEnvironmentVariable("PLAYGAMES_ROOM_PATH");
-                if (string.IsNullOrEmpty(folder))
-                {
-                    folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "wordgame-rooms");
-                }
-                return folder;
-            }
+            get { return Settings.Folder("PLAYGAMES_ROOM_PATH", "wordgame-rooms"); }
         }
 
         /// <summary>"p_1" for the player who waited, "p_2" for the one who joined; null until matched.</summary>
