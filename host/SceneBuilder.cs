@@ -90,6 +90,7 @@ public static class SceneBuilder
         BuildMedals();
         BuildQuests();
         BuildSocial();
+        BuildTutorials();
 
         gc.challengeText = challengeGo;
         gc._homeProfile = hta.gameObject;
@@ -643,6 +644,28 @@ public static class SceneBuilder
         Btn("FacebookPopLoginButton", fbPop, () => multiplayerLogin.multiplayerLoginScript.OnQuestFbLoginClick());
         Btn("FacebookPopCloseButton", fbPop, () => fbPop.SetActive(false));
         hta.fbPop = wbs.facebookPop = fbPop;
+    }
+
+    // ---------------------------------------------------------------- first-time tutorials (FtueScript)
+
+    // Blank hints, hidden until FtueScript shows them; the reward key waits hidden just below the letter board's cells.
+    static void BuildTutorials()
+    {
+        FtueScript ftue = Object.FindObjectOfType<FtueScript>();
+        GameObject home = hta.gameObject;
+        ftue.homeplayFtue = Label("HomeplayFtue", home, "Tap PLAY to start", false);
+        ftue.welcomeFtue = Label("WelcomeFtue", canvas, "Welcome to Jumble Twist!", false);
+        ftue.hometimeFtue2ndTime = Label("HometimeFtue2ndTime", home, "You won a key! Open it in the key vault", false);
+        ftue.wordbagFtue = Label("WordbagFtue", wbs.wordsBagObj, "Read the clue, then tap GO", false);
+        ftue.lbNoPowerFtue = Label("LetterBoardFtue", canvas, "Slide a letter into the empty slot beside it to spell the word", false);
+        ftue.pwrBarFtue = Label("PowerBarFtue", canvas, "Tap a power in the bar, then an empty slot", false);
+        ftue.randomPowerFtue = Label("RandomPowerFtue", canvas, "A power on the board! Hold it to use it", false);
+        ftue.powerPromptFtue = Label("PowerPromptFtue", canvas, "Running out of moves? Use a power from the bar", false);
+        ftue.skillTreeFtue = Label("SkillTreeFtue", skills.gameObject, "Power shards buy talents: tap a talent", false);
+        ftue.keyVaultFtue = Label("KeyVaultFtue", gc.keyVault, "Tap your key to open it", false);
+        ftue.powerBuyFtue = Label("PowerBuyFtue", hta.store, "Buy power cells here to use your powers", false);
+        ftue.blueKey3star = At(Label("blueKey3star", gc.letterBoard.transform.parent.gameObject, "Reward key", false), 0, -2, 10);
+        ftue.blueKey3star.AddComponent<BoxCollider2D>();
     }
 
     // ---------------------------------------------------------------- helpers
