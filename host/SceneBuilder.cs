@@ -654,7 +654,7 @@ public static class SceneBuilder
         FtueScript ftue = Object.FindObjectOfType<FtueScript>();
         GameObject home = hta.gameObject;
         ftue.homeplayFtue = Label("HomeplayFtue", home, "Tap PLAY to start", false);
-        ftue.welcomeFtue = Label("WelcomeFtue", canvas, "Welcome to Jumble Twist!", false);
+        ftue.welcomeFtue = Label("WelcomeFtue", canvas, "Welcome!", false);
         ftue.hometimeFtue2ndTime = Label("HometimeFtue2ndTime", home, "You won a key! Open it in the key vault", false);
         ftue.wordbagFtue = Label("WordbagFtue", wbs.wordsBagObj, "Read the clue, then tap GO", false);
         ftue.lbNoPowerFtue = Label("LetterBoardFtue", canvas, "Slide a letter into the empty slot beside it to spell the word", false);
