@@ -56,7 +56,16 @@ public class FtueScript : MonoBehaviour
         return (cheksum1 * 21).ToString() + SystemInfo.deviceUniqueIdentifier + gameController.savPlayerHeartTimer;
     }
 
-    public void RequestBanner() { }
+    /// <summary>
+    /// Makes and loads the bottom banner. Callers check savPurchaseDict["noAd"] first.
+    /// </summary>
+    public void RequestBanner()
+    {
+        string adUnitId = "ca-app-pub-0000000000000000/0000000000";
+        bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
+        AdRequest request = new AdRequest.Builder().Build();
+        bannerView.LoadAd(request);
+    }
 
     public void ShowHomeplayFtue() { }
 

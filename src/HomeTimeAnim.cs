@@ -1308,6 +1308,7 @@ public class HomeTimeAnim : MonoBehaviour {
 		playBtn.SetActive (false);
 
 		gemShop.SetActive (true);
+		restoreBtn.SetActive (Application.platform == RuntimePlatform.IPhonePlayer);
 
 		//set local Price
 		SetGemShopLocalPrice();

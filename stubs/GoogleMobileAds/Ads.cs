@@ -1,5 +1,5 @@
 // Stand-in for Google Mobile Ads (not the real SDK): ads load at once; a rewarded video pays its
-// reward and closes as soon as it is shown; what was shown is recorded in Shown.
+// reward and closes as soon as it is shown; what was shown is recorded in Shown and logged.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +10,12 @@ namespace GoogleMobileAds.Api
         public static readonly List<string> Shown = new List<string>();
 
         public static void Initialize(string appId) { }
+
+        internal static void Record(string ad)
+        {
+            Shown.Add(ad);
+            UnityEngine.Debug.Log("Ad shown: " + ad);
+        }
     }
 
     public class AdRequest
@@ -39,7 +45,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             IsLoaded = true;
-            MobileAds.Shown.Add("banner");
+            MobileAds.Record("banner");
         }
 
         public void Destroy() { IsDestroyed = true; }
@@ -58,7 +64,7 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             loaded = false;
-            MobileAds.Shown.Add("interstitial");
+            MobileAds.Record("interstitial");
         }
 
         public void Destroy() { loaded = false; }
@@ -84,7 +90,7 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             loaded = false;
-            MobileAds.Shown.Add("rewarded");
+            MobileAds.Record("rewarded");
             OnAdRewarded?.Invoke(this, new Reward());
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
