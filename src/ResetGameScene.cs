@@ -71,6 +71,8 @@ public class ResetGameScene : MonoBehaviour {
                     ShowInterStitialAd();
                 }
             }
+            // Only the restart right after a watched ad or a failed level goes without one.
+            gameController.hasWatchedAdOrLevelFaild = false;
 
             gameController.totalMoves = 0;
 

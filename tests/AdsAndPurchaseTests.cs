@@ -1,0 +1,125 @@
+// Jobs 15 and 16: rewarded videos, interstitials and banners; the gem shop's in-app purchases.
+using System;
+using System.Linq;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityStandIn;
+using Xunit;
+
+public class AdsAndPurchaseTests : IDisposable
+{
+    // The profiles made here must not reach the cloud copy other tests load.
+    readonly string cloud = Environment.GetEnvironmentVariable("PLAYGAMES_CLOUD_PATH");
+
+    public AdsAndPurchaseTests()
+    {
+        Environment.SetEnvironmentVariable("PLAYGAMES_CLOUD_PATH", TestGame.NewFolder());
+        MobileAds.Shown.Clear();
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("PLAYGAMES_CLOUD_PATH", cloud);
+    }
+
+    [Fact]
+    public void RewardedVideosPayTheirRewardAndInterstitialsShowOnRestartAtLevel6()
+    {
+        LaunchLevel6(() =>
+        {
+            gameController.savPlayerStats["hearts"] = 0;
+            gameController.savPlayerHeartTimer = DateTime.Now.ToString("yyyyMMddHHmm");
+        });
+        TestGame.Run("wait 3", "click PlayButton", "click WatchAdForHeartButton", "wait 1");
+        Assert.Equal(1, gameController.savPlayerStats["hearts"]);
+
+        Play();
+        Assert.True(FtueScript.Instance.bannerView.IsLoaded);
+        TestGame.Run("click PowerSlot0", "click WatchAdForPowerButton", "wait 1");
+        Assert.Equal(1, gameController.savPlayerInventory["battery"]);
+
+        gameController.totalMoves = 1;
+        Slide();
+        Assert.NotNull(Player.FindActive("OutOfMovesPop"));
+        TestGame.Run("click ContinueButton", "wait 1");
+        Assert.Equal(3, gameController.totalMoves);
+        Assert.Null(Player.FindActive("OutOfMovesPop"));
+        Slide();
+        Assert.Equal(2, gameController.totalMoves);
+        Assert.Equal(3, MobileAds.Shown.Count(s => s == "rewarded"));
+
+        // The restart right after an ad shows none; the next one at level 6 does.
+        TestGame.Run("click SettingsButton", "click RestartButton", "wait 1");
+        Assert.DoesNotContain("interstitial", MobileAds.Shown);
+        Play();
+        TestGame.Run("click SettingsButton", "click RestartButton", "wait 1");
+        Assert.Contains("interstitial", MobileAds.Shown);
+        Assert.Empty(TestGame.Exceptions);
+    }
+
+    [Fact]
+    public void NoBannerNorInterstitialOnceNoAdsIsOwned()
+    {
+        LaunchLevel6(() => gameController.savPurchaseDict["noAd"] = 1);
+        TestGame.Run("wait 3", "click GemShopButton");
+        Assert.Null(Player.FindActive("BuyNoAdButton"));
+
+        TestGame.Run("click GemShopCloseButton", "click PlayButton", "wait 8", "click SettingsButton", "click RestartButton", "wait 1");
+        Assert.Null(FtueScript.Instance.bannerView);
+        Assert.Empty(MobileAds.Shown);
+    }
+
+    [Fact]
+    public void GemShopShowsPricesDeclinesPurchasesAndSavesAnApprovedOne()
+    {
+        string save = TestGame.Launch();
+        string shop = TestGame.Run("wait 3", "click GemShopButton", "show");
+        Assert.Contains("BuyNoAdPrice: $2.99\n", shop);
+        Assert.Contains("Buy75GemsPrice: $0.99\n", shop);
+
+        TestGame.Run("click Buy75GemsButton", "click BuyNoAdButton");
+        Assert.Equal(0, gameController.savPurchaseDict["gems"]);
+        Assert.Equal(0, gameController.savPurchaseDict["noAd"]);
+
+        StandInStore.ApproveNextPurchase();
+        Assert.Contains("GemShopGems: 75\n", TestGame.Run("click Buy75GemsButton", "show"));
+        TestGame.Launch(save);
+        Assert.Equal(75, gameController.savPurchaseDict["gems"]);
+    }
+
+    // A level-6 profile saved through the game's own save path, then started (the same board each time).
+    static void LaunchLevel6(Action change)
+    {
+        string save = TestGame.Launch();
+        gameController.savPlayerStats["level"] = 6;
+        gameController.savPlayerInventory["battery"] = 0;
+        gameController.savPowerBagCharges["longswap"] = 1;
+        change();
+        saveLoadManager.savePlayer();
+        TestGame.Launch(save);
+        UnityEngine.Random.InitState(6);
+    }
+
+    // PLAY, then Go once the clue has been written out.
+    static void Play()
+    {
+        TestGame.Run("click PlayButton");
+        for (int i = 0; i < 60 && Player.FindActive("GoButton") == null; i++)
+        {
+            TestGame.Run("wait 0.5");
+        }
+        TestGame.Run("click GoButton", "wait 1");
+    }
+
+    // Slides a letter into a next empty slot of the board.
+    static void Slide()
+    {
+        Transform board = gameController.gameControllerScript.letterBoard.transform;
+        var tiles = Enumerable.Range(0, board.childCount).Select(i => board.GetChild(i)).Where(t => t.gameObject.activeSelf).ToList();
+        var (from, to) = tiles.Where(t => t.gameObject.tag == "letter")
+            .SelectMany(l => tiles.Where(e => e.gameObject.tag == "emptySlot").Select(e => (l.localPosition, e.localPosition)))
+            .First(p => Math.Abs(Math.Round(p.Item1.x - p.Item2.x)) + Math.Abs(Math.Round(p.Item1.y - p.Item2.y)) == 1);
+        TestGame.Run($"drag {from.x:0},{from.y:0} {to.x:0},{to.y:0}");
+    }
+}
