@@ -7,20 +7,11 @@ using UnityEngine.Purchasing;
 using UnityStandIn;
 using Xunit;
 
-public class AdsAndPurchaseTests : IDisposable
+public class AdsAndPurchaseTests
 {
-    // The profiles made here must not reach the cloud copy other tests load.
-    readonly string cloud = Environment.GetEnvironmentVariable("PLAYGAMES_CLOUD_PATH");
-
     public AdsAndPurchaseTests()
     {
-        Environment.SetEnvironmentVariable("PLAYGAMES_CLOUD_PATH", TestGame.NewFolder());
         MobileAds.Shown.Clear();
-    }
-
-    public void Dispose()
-    {
-        Environment.SetEnvironmentVariable("PLAYGAMES_CLOUD_PATH", cloud);
     }
 
     [Fact]
