@@ -1316,6 +1316,7 @@ public class HomeTimeAnim : MonoBehaviour {
 		playBtn.SetActive (false);
 
 		gemShop.SetActive (true);
+		restoreBtn.SetActive (Application.platform == RuntimePlatform.IPhonePlayer);
 
 		//set local Price
 		SetGemShopLocalPrice();
