@@ -91,6 +91,7 @@ namespace UnityStandIn
             time = 0;
             Application.ForgetDestroyedListeners();
             Social.Reset();
+            if (Application.platform == RuntimePlatform.IPhonePlayer) IosHost.Reset();
         }
 
         internal static void Frame()
