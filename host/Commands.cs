@@ -37,6 +37,7 @@ public static class Commands
                 case "hold": Hold(Cell(words[1]), Number(words[2]), output); break;
                 case "tap": Tap(words[1], output); break;
                 case "show": Show(output); break;
+                case "ios": Ios(words, line, output); break;
                 default: output.WriteLine("unknown command: " + words[0]); break;
             }
         }
@@ -97,6 +98,22 @@ public static class Commands
         Player.QueueTouch(p, TouchPhase.Ended);
         Player.Frame();
         if (go.GetComponent<Button>() != null) Player.Click(go);
+    }
+
+    // The game's calls into its iOS side that nothing in the game makes (yelp, xcode TEXT, message, leave), and
+    // the Cancel button of the Game Center matchmaker (cancel). The iOS side writes its console ("Xcode: ...")
+    // to standard error.
+    static void Ios(string[] words, string line, TextWriter output)
+    {
+        switch (words[1])
+        {
+            case "yelp": output.WriteLine("Yelp installed: " + UnityIOSBridge.WegotYelpApp()); break;
+            case "xcode": UnityIOSBridge.PrintMessageToXcode(line.Substring(line.IndexOf("xcode") + 5).Trim()); break;
+            case "message": UnityIOSBridge.MessageFromIOS(); output.WriteLine("Message from iOS: " + Player.Log[Player.Log.Count - 1].message); break;
+            case "leave": UnityIOSBridge.LeaveIosMultiplayer(); break;
+            case "cancel": IosHost.CancelMatchmaking(); break;
+            default: output.WriteLine("unknown ios command: " + words[1]); break;
+        }
     }
 
     static void Frames(int n)

@@ -26,6 +26,12 @@ namespace UnityStandIn
             IosHost_Reset();
         }
 
+        // The Cancel button of the Game Center matchmaker.
+        public static void CancelMatchmaking()
+        {
+            SendToUnity("cancelled");
+        }
+
         // UnitySendMessage("UnityIOSBridge", "RecieveMessageFromIos", param); exceptions are logged.
         static void SendToUnity(string param)
         {
