@@ -35,5 +35,11 @@ public class MultiplayerController : MonoBehaviour
 
     public void StartMatchMaking()
     {
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            // iOS: Game Center matchmaking by level tier; the native side answers through UnityIOSBridge.
+            GameCenterLogin.Instance.SignInToGameCenterExceuteMethod(UnityIOSBridge.StartIosMatchMaking);
+            return;
+        }
     }
 }

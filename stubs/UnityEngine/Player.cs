@@ -99,6 +99,7 @@ namespace UnityStandIn
             frame++;
             time = frame / (double)FramesPerSecond;
             currentTouch = touches.Count > 0 ? touches.Dequeue() : (Touch?)null;
+            if (Application.platform == RuntimePlatform.IPhonePlayer) IosHost.Frame();
             RunPendingAwakes();
 
             foreach (MonoBehaviour mb in Behaviours())

@@ -1,7 +1,11 @@
 // Stand-in for the game's native iOS side (not the real plugin): the half that is not plain buffers
-// (those are ios/bridge.c, in lib__Internal.so). It hands the settings to the C side and, as the
-// native side does through UnitySendMessage, calls UnityIOSBridge.RecieveMessageFromIos.
+// (those are ios/bridge.c, in lib__Internal.so). It hands the settings to the C side and plays the
+// Game Center match: two iOS hosts whose room folder (setting IOS_ROOM_PATH) is the same and that
+// ask for the same level tier are matched (RoomFolder). As the native side does through
+// UnitySendMessage, it calls UnityIOSBridge.RecieveMessageFromIos with "gameready" (matched),
+// "message" (the bytes wait in the C side), "disconnected" (the peer left) and "cancelled".
 using System;
+using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using UnityEngine;
@@ -19,17 +23,98 @@ namespace UnityStandIn
         [DllImport("__Internal")]
         static extern void IosHost_Reset();
 
-        // Player.Start on iOS: the settings as they are now, no message or matchmaking left over.
+        [DllImport("__Internal")]
+        static extern int IosHost_TakeMatchmaking();
+
+        [DllImport("__Internal")]
+        static extern int IosHost_TakeLeave();
+
+        [DllImport("__Internal")]
+        static extern int IosHost_NextMessageLength();
+
+        [DllImport("__Internal")]
+        static extern void IosHost_TakeMessage(byte[] buffer);
+
+        [DllImport("__Internal")]
+        static extern void IosHost_PutMessage(byte[] bytes, int len);
+
+        [DllImport("__Internal")]
+        static extern void IosHost_Console(string line);
+
+        static RoomFolder match;   // from matchmaking until left
+        static bool matched;
+
+        static string RoomRoot
+        {
+            get
+            {
+                string folder = Environment.GetEnvironmentVariable("IOS_ROOM_PATH");
+                return string.IsNullOrEmpty(folder) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "wordgame-gamecenter") : folder;
+            }
+        }
+
+        // Player.Start on iOS: the settings as they are now, no match, message or matchmaking left over.
         internal static void Reset()
         {
             foreach (string name in Settings) IosHost_SetSetting(name, Environment.GetEnvironmentVariable(name));
             IosHost_Reset();
+            Leave();
         }
 
-        // The Cancel button of the Game Center matchmaker.
+        // Once a frame on iOS, before the scripts' Update: what the game asked for, then the match's news.
+        internal static void Frame()
+        {
+            if (IosHost_TakeLeave() != 0) Leave();
+            int tier = IosHost_TakeMatchmaking();
+            if (tier != 0)
+            {
+                Leave();
+                match = new RoomFolder(RoomRoot);
+                match.Seek((uint)tier);
+            }
+            if (match == null) return;
+            if (!matched)
+            {
+                if (!match.TryMatch()) return;
+                matched = true;
+                IosHost_Console("match found");
+                SendToUnity("gameready");
+            }
+            for (int len; match != null && (len = IosHost_NextMessageLength()) >= 0;)
+            {
+                byte[] bytes = new byte[len];
+                IosHost_TakeMessage(bytes);
+                match.Send(bytes);
+            }
+            for (byte[] bytes; match != null && (bytes = match.Receive()) != null;)
+            {
+                IosHost_PutMessage(bytes, bytes.Length);
+                SendToUnity("message");
+            }
+            if (match != null && match.PeerLeft)
+            {
+                Leave();
+                IosHost_Console("the opponent left");
+                SendToUnity("disconnected");
+            }
+        }
+
+        // The Cancel button of the Game Center matchmaker, shown until a match is found.
         public static void CancelMatchmaking()
         {
+            if (match == null || matched) return;
+            Leave();
+            IosHost_Console("matchmaking cancelled");
             SendToUnity("cancelled");
+        }
+
+        // Out of the match; what the game sent for it is dropped.
+        static void Leave()
+        {
+            for (int len; (len = IosHost_NextMessageLength()) >= 0;) IosHost_TakeMessage(new byte[len]);
+            match?.Leave();
+            match = null;
+            matched = false;
         }
 
         // UnitySendMessage("UnityIOSBridge", "RecieveMessageFromIos", param); exceptions are logged.
