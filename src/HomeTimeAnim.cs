@@ -588,6 +588,7 @@ public class HomeTimeAnim : MonoBehaviour {
 
 		bool reliable = true;
 
+		if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs (tempdata);
 		PlayGamesPlatform.Instance.RealTime.SendMessage (reliable, gameController.opponentW, tempdata);
 
 	}

@@ -120,8 +120,7 @@ public class UnityIOSBridge : MonoBehaviour
 					else if(recvData[1] < multiplayerRandomNo)
 					{
 						Debug.Log("I am the second player");
-						gameController.recMultiPlayerBoard = true;
-						HomeTimeAnim.setUpGameboardOk = true;
+						// The board is laid out when the first player's board ('P') message arrives.
 						gameController.isMultiplayerGame = true;
 						gameController.savPlayerStats["credits"] = gameController.savPlayerStats["credits"] - 25;
 

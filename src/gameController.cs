@@ -731,6 +731,7 @@ public class gameController : MonoBehaviour
         {
             byte[] byteMessage = serializeAsVectro2Class();
             bool reliable = true;
+            if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(byteMessage);
             GooglePlayGames.PlayGamesPlatform.Instance.RealTime.
             SendMessage(reliable, opponentW, byteMessage);
             opponentProgress.SetActive(true);
@@ -1781,6 +1782,7 @@ public class gameController : MonoBehaviour
                 opponetWon.GetComponentInChildren<Text>().text = (opponetName.GetComponent<Text>().text) + " Won The Game!";
                 FirebaseAnalytics.LogEvent("Multiplayer_game_Lost_" + savPlayerStats["level"].ToString());
                 nextButton.SetActive(true);
+                if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.LeaveIosMultiplayer();
                 GooglePlayGames.PlayGamesPlatform.Instance.RealTime.LeaveRoom();
             }
             else if (conitunegamewatchad != null)
@@ -1954,6 +1956,7 @@ public class gameController : MonoBehaviour
         {
             byte[] progressByte = progressByteList.ToArray();
             bool reliable = true;
+            if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(progressByte);
             GooglePlayGames.PlayGamesPlatform.Instance.RealTime.SendMessage(reliable, opponentW, progressByte);
         }
         //when the level is passe
@@ -1985,6 +1988,7 @@ public class gameController : MonoBehaviour
                 progressByte[0] = (byte)'O';
 
                 bool reliable = true;
+                if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(progressByte);
                 GooglePlayGames.PlayGamesPlatform.Instance.RealTime.SendMessage(reliable, opponentW, progressByte);
             }
             if (savSkilltree["morecoins"] > 0)

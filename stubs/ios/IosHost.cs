@@ -5,7 +5,6 @@
 // UnitySendMessage, it calls UnityIOSBridge.RecieveMessageFromIos with "gameready" (matched),
 // "message" (the bytes wait in the C side), "disconnected" (the peer left) and "cancelled".
 using System;
-using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using UnityEngine;
@@ -15,7 +14,7 @@ namespace UnityStandIn
     public static class IosHost
     {
         // Read by the C side; the managed environment (what tests set) is not the process's.
-        static readonly string[] Settings = { "IOS_ICLOUD_PATH", "HOME", "XDG_CONFIG_HOME", "XDG_DATA_HOME", "XDG_DATA_DIRS" };
+        static readonly string[] NativeSettings = { "HOME", "XDG_CONFIG_HOME", "XDG_DATA_HOME", "XDG_DATA_DIRS" };
 
         [DllImport("__Internal")]
         static extern void IosHost_SetSetting(string name, string value);
@@ -44,19 +43,11 @@ namespace UnityStandIn
         static RoomFolder match;   // from matchmaking until left
         static bool matched;
 
-        static string RoomRoot
-        {
-            get
-            {
-                string folder = Environment.GetEnvironmentVariable("IOS_ROOM_PATH");
-                return string.IsNullOrEmpty(folder) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "wordgame-gamecenter") : folder;
-            }
-        }
-
         // Player.Start on iOS: the settings as they are now, no match, message or matchmaking left over.
         internal static void Reset()
         {
-            foreach (string name in Settings) IosHost_SetSetting(name, Environment.GetEnvironmentVariable(name));
+            foreach (string name in NativeSettings) IosHost_SetSetting(name, Environment.GetEnvironmentVariable(name));
+            IosHost_SetSetting("IOS_ICLOUD_PATH", Settings.Folder("IOS_ICLOUD_PATH", "wordgame-icloud"));
             IosHost_Reset();
             Leave();
         }
@@ -69,7 +60,7 @@ namespace UnityStandIn
             if (tier != 0)
             {
                 Leave();
-                match = new RoomFolder(RoomRoot);
+                match = new RoomFolder(Settings.Folder("IOS_ROOM_PATH", "wordgame-gamecenter"));
                 match.Seek((uint)tier);
             }
             if (match == null) return;

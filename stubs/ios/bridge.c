@@ -1,7 +1,7 @@
 // Stand-in for the game's native iOS plugin (the Swift/Objective-C side of UnityIOSBridge's
 // DllImport("__Internal") functions; not the real plugin), built into lib__Internal.so beside the
 // program. Plain buffers: multiplayer messages wait here for Unity or for the iOS host's other half
-// (IosHost.cs), which plays the network and calls RecieveMessageFromIos. iCloud data is a file in
+// (IosHost.cs), which plays the match and calls RecieveMessageFromIos. iCloud data is a file in
 // the folder IOS_ICLOUD_PATH (default ~/.local/share/wordgame-icloud). The Yelp check asks, as
 // canOpenURL does, whether an app is registered for yelp: URLs (x-scheme-handler/yelp in the XDG
 // MIME lists). Lines for Xcode go to standard error; _MessageFromIOS answers the last console line.
@@ -9,7 +9,6 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
-#include <sys/stat.h>
 
 typedef struct message
 {
@@ -32,26 +31,11 @@ static void console(const char *line)
     snprintf(console_last, sizeof console_last, "%s", line);
 }
 
+// The folder is made by the iOS host's other half, which sets IOS_ICLOUD_PATH.
 static void cloud_path(char *path, size_t size)
 {
     const char *dir = getenv("IOS_ICLOUD_PATH");
-    char fallback[4096];
-    if (dir == NULL || *dir == 0)
-    {
-        snprintf(fallback, sizeof fallback, "%s/.local/share/wordgame-icloud", getenv("HOME") ? getenv("HOME") : ".");
-        dir = fallback;
-    }
-    char part[4096];
-    snprintf(part, sizeof part, "%s", dir);
-    for (char *p = part + 1; *p; p++)
-        if (*p == '/')
-        {
-            *p = 0;
-            mkdir(part, 0755);
-            *p = '/';
-        }
-    mkdir(part, 0755);
-    snprintf(path, size, "%s/icloud-save", dir);
+    snprintf(path, size, "%s/icloud-save", dir != NULL ? dir : ".");
 }
 
 // ---- the functions UnityIOSBridge imports ----
