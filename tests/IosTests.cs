@@ -2,10 +2,8 @@
 // The opponent of a Game Center match is played here through the room folder, as a second phone would.
 using System;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
@@ -54,18 +52,6 @@ public class IosTests : IDisposable
             TestGame.Run("wait 0.1");
             if (!tie) return;
         }
-    }
-
-    static byte[] Serialize(object message)
-    {
-        var stream = new MemoryStream();
-        new BinaryFormatter().Serialize(stream, message);
-        return stream.ToArray();
-    }
-
-    static string Text(string name)
-    {
-        return Player.FindActive(name)?.GetComponent<Text>().text;
     }
 
     [Fact]
@@ -130,7 +116,7 @@ public class IosTests : IDisposable
         string word = own == "CAB" ? "PAL" : "CAB";
         gameController.wordOri = word;
         gameController.boardPositions = new[] { new Vector2(-1, 1), new Vector2(0, 0), new Vector2(1, 1), new Vector2(0, 1), new Vector2(-1, 0) };
-        peer.Send(Serialize(new serializableVector2Class()));
+        peer.Send(PlayGamesTests.Serialize(new serializableVector2Class()));
         gameController.wordOri = own;
         TestGame.Run("wait 1");
 
@@ -156,12 +142,12 @@ public class IosTests : IDisposable
         Assert.Equal(gameController.wordOri, board.word);
         Assert.Equal(75, gameController.savPlayerStats["credits"]);
 
-        peer.Send(Serialize(new serializableProfileNoFbClass()));
+        peer.Send(PlayGamesTests.Serialize(new serializableProfileNoFbClass()));
         TestGame.Run("wait 12", "click GoButton", "wait 1");
         peer.Send(Encoding.ASCII.GetBytes("O" + board.word));
         TestGame.Run("wait 1");
 
-        Assert.Equal(Text("OpponentName") + " Won The Game!", Text("OpponentWonText"));
+        Assert.Equal(PlayGamesTests.Text("OpponentName") + " Won The Game!", PlayGamesTests.Text("OpponentWonText"));
         while (peer.Receive() != null) { }
         Assert.True(peer.PeerLeft);
         Assert.Empty(TestGame.Exceptions);
@@ -174,11 +160,11 @@ public class IosTests : IDisposable
         TestGame.Launch();
         gameController.savPlayerStats["level"] = 3;
         TestGame.Run("wait 1", "click MultiplayerButton", "wait 1");
-        Assert.Equal("Connecting...", Text("MultiplayerButtonText"));
+        Assert.Equal("Connecting...", PlayGamesTests.Text("MultiplayerButtonText"));
 
         TestGame.Run("ios cancel", "wait 1");
 
-        Assert.Equal("Play Multiplayer", Text("MultiplayerButtonText"));
+        Assert.Equal("Play Multiplayer", PlayGamesTests.Text("MultiplayerButtonText"));
         Assert.Equal(100, gameController.savPlayerStats["credits"]);
         Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(rooms, "waiting", "2")));
         Assert.Empty(TestGame.Exceptions);

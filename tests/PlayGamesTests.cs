@@ -24,14 +24,14 @@ public class PlayGamesTests
         gameController.savPlayerStats["level"] = level;
     }
 
-    static byte[] Serialize(object message)
+    internal static byte[] Serialize(object message)
     {
         var stream = new MemoryStream();
         new BinaryFormatter().Serialize(stream, message);
         return stream.ToArray();
     }
 
-    static string Text(string name)
+    internal static string Text(string name)
     {
         return Player.FindActive(name)?.GetComponent<Text>().text;
     }
