@@ -41,6 +41,12 @@ public class MultiplayerController : MonoBehaviour, RealTimeMultiplayerListener
     /// </summary>
     public void StartMatchMaking()
     {
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            // iOS: Game Center matchmaking by level tier; the native side answers through UnityIOSBridge.
+            GameCenterLogin.Instance.SignInToGameCenterExceuteMethod(UnityIOSBridge.StartIosMatchMaking);
+            return;
+        }
         uint variant = (uint)UnityIOSBridge.CalculateGameVariation();
         PlayGamesPlatform.Instance.RealTime.CreateQuickGame(1, 1, variant, this);
     }

@@ -731,6 +731,7 @@ public class gameController : MonoBehaviour
         {
             byte[] byteMessage = serializeAsVectro2Class();
             bool reliable = true;
+            if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(byteMessage);
             GooglePlayGames.PlayGamesPlatform.Instance.RealTime.
             SendMessage(reliable, opponentW, byteMessage);
             opponentProgress.SetActive(true);
@@ -1783,6 +1784,7 @@ public class gameController : MonoBehaviour
                 opponetWon.GetComponentInChildren<Text>().text = (opponetName.GetComponent<Text>().text) + " Won The Game!";
                 FirebaseAnalytics.LogEvent("Multiplayer_game_Lost_" + savPlayerStats["level"].ToString());
                 nextButton.SetActive(true);
+                if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.LeaveIosMultiplayer();
                 GooglePlayGames.PlayGamesPlatform.Instance.RealTime.LeaveRoom();
             }
             else if (conitunegamewatchad != null)
@@ -1956,6 +1958,7 @@ public class gameController : MonoBehaviour
         {
             byte[] progressByte = progressByteList.ToArray();
             bool reliable = true;
+            if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(progressByte);
             GooglePlayGames.PlayGamesPlatform.Instance.RealTime.SendMessage(reliable, opponentW, progressByte);
         }
         //when the level is passe
@@ -1987,6 +1990,7 @@ public class gameController : MonoBehaviour
                 progressByte[0] = (byte)'O';
 
                 bool reliable = true;
+                if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(progressByte);
                 GooglePlayGames.PlayGamesPlatform.Instance.RealTime.SendMessage(reliable, opponentW, progressByte);
             }
             if (savSkilltree["morecoins"] > 0)
