@@ -139,6 +139,7 @@ public static class Commands
                 output.WriteLine(go.name + ": " + t.text.Replace("\n", " / "));
         }
         ShowBoard(output);
+        ShowPowerBar(output);
         foreach (string box in Player.GuiBoxes.Where(b => !string.IsNullOrEmpty(b)))
         {
             output.WriteLine("gui:");
@@ -154,6 +155,7 @@ public static class Commands
         if (board == null || board.transform.childCount == 0) return;
         var cells = new Dictionary<(int, int), string>();
         var powers = new List<string>();
+        var looks = new List<string>();
         for (int i = 0; i < board.transform.childCount; i++)
         {
             GameObject tile = board.transform.GetChild(i).gameObject;
@@ -171,6 +173,8 @@ public static class Commands
                 cells[cell] = "_";
                 if (tile.transform.childCount > 0 && tile.transform.GetChild(0).gameObject.activeSelf)
                     powers.Add(tile.name + " (" + cell.Item1 + "," + cell.Item2 + "): " + tile.transform.GetChild(0).name);
+                string look = tile.GetComponent<SpriteRenderer>().sprite.name;   // a power's look, after a power exchange
+                if (look != "emptytile") looks.Add(tile.name + " (" + cell.Item1 + "," + cell.Item2 + ") looks like " + look);
             }
         }
         int minX = Math.Min(-1, cells.Keys.Min(c => c.Item1)), maxX = Math.Max(1, cells.Keys.Max(c => c.Item1));
@@ -181,6 +185,17 @@ public static class Commands
             output.WriteLine(y.ToString().PadLeft(4) + string.Concat(Enumerable.Range(minX, maxX - minX + 1)
                 .Select(x => (cells.TryGetValue((x, y), out string s) ? s : ".").PadLeft(3))));
         foreach (string p in powers) output.WriteLine("power on " + p);
+        foreach (string l in looks) output.WriteLine("slot " + l);
+    }
+
+    // The power bar, while shown: each slot's sprite (a power, "lock", or "battery" when no power cells
+    // are left), with "free" when its free-power marker is on and "selected" when highlighted.
+    static void ShowPowerBar(TextWriter output)
+    {
+        gameController gc = gameController.gameControllerScript;
+        if (gc == null || gc.powerBagLocks == null || !gc.powerBagLocks[0].activeInHierarchy) return;
+        output.WriteLine("power bar: " + string.Join(", ", gc.powerBagLocks.Select(s => s.name + " " + s.GetComponent<Image>().sprite.name
+            + (s.transform.GetChild(0).gameObject.activeSelf ? " free" : "") + (s.transform.GetChild(2).gameObject.activeSelf ? " selected" : ""))));
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
