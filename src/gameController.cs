@@ -601,9 +601,9 @@ public class gameController : MonoBehaviour
 
             }
         }
-        if (powerObjects.Count < 5)
+        if (powerBagLength < 5)
         {
-            for (int k = powerObjects.Count; k < 5; k++, k++)
+            for (int k = powerBagLength; k < 5; k++)
             {
                 string messPop = powerMessages[k];
                 powerBagLocks[k].GetComponent<Button>().onClick.AddListener(() => lockPopMessScript.onLockClick(messPop));
@@ -1437,15 +1437,7 @@ public class gameController : MonoBehaviour
                             }
                             else if (powerUpTile1.name.Contains("powerexchange"))
                             {
-                                foreach (var emptyOBj in emptyTiles)
-                                {
-                                    if (emptyOBj.name != powerUpTile1.name)
-                                    {
-                                        emptyOBj.GetComponent<SpriteRenderer>().sprite = powerupsPrefab[UnityEngine.Random.Range(0, powerupsPrefab.Length)].GetComponent<SpriteRenderer>().sprite;
-                                    }
-                                }
-                                powerUpParticleTile1Noise.enabled = true;
-                                powerUpParticleTile1.gameObject.SetActive(false);
+                                PowerExchangeActivate();
                             }
                             else if (powerUpTile1.name.Contains("powerswap"))
                             {
@@ -1584,6 +1576,7 @@ public class gameController : MonoBehaviour
         powerUpParticleTile1.gameObject.SetActive(false);
         powerHungryStartTime = Time.time;
         isPowerHungry = true;
+        powerUpActivated = false;
     }
     public void PowerUpActivatedCollision(string name)
     {
@@ -1717,6 +1710,20 @@ public class gameController : MonoBehaviour
         extraTilePos = extaEmptyTile.transform.localPosition;
         isExtratile = true;
         extraTileStartTime = Time.time;
+        powerUpActivated = false;
+    }
+
+    public void PowerExchangeActivate()
+    {
+        foreach (var emptyOBj in emptyTiles)
+        {
+            if (emptyOBj.name != powerUpTile1.name)
+            {
+                emptyOBj.GetComponent<SpriteRenderer>().sprite = powerupsPrefab[UnityEngine.Random.Range(0, powerupsPrefab.Length)].GetComponent<SpriteRenderer>().sprite;
+            }
+        }
+        powerUpParticleTile1Noise.enabled = true;
+        powerUpParticleTile1.gameObject.SetActive(false);
         powerUpActivated = false;
     }
 
@@ -2275,7 +2282,7 @@ public class gameController : MonoBehaviour
                 {
                     chosenPower = powerupsPrefab[5];
                 }
-                else { return; }
+                else { chosenPower = powerupsPrefab.First(p => p.name == powername); }
                 if (powername != "none")
                 {
                     PlayAudio.Instance.playAudioInstance(9);
@@ -2358,6 +2365,10 @@ public class gameController : MonoBehaviour
                 else if (powername == "powerfree")
                 {
                     chosenPower = powerupsPrefab[5];
+                }
+                else if (powername != "none")
+                {
+                    chosenPower = powerupsPrefab.First(p => p.name == powername);
                 }
                 if (powername != "none")
                 {

@@ -72,6 +72,8 @@ public class pwrBarScript : MonoBehaviour {
 							gameController.gameControllerScript.ExtraTileActivate();
 						} else if (pName == "extraintellect") {
 							gameController.gameControllerScript.ExtraIntellectActivate();
+						}else if (pName == "powerexchange") {
+							gameController.gameControllerScript.PowerExchangeActivate();
 						}else if (pName == "powerfree") {
 
                         }
@@ -143,7 +145,7 @@ public class pwrBarScript : MonoBehaviour {
 			{"unravel","|Reveal|\nActivate to reveal the correct letter at the 'touched' position"},
 			{"switch","|Switch|\nActivate to swap adjacent letters"},
 			{"extraintellect","|Extra Move|\nGive yourself an extra move"},
-			{"extratile","|Extra Tile|\nActivate: Give yourself and extra empty tile, lasts 5 seconds"},
+			{"extratile","|Extra Tile|\nActivate: Give yourself and extra empty tile, lasts 10 seconds"},
 			{"powerfree","|Free Power|\nActivate: Your next power-up use is free"},
 			{"powerexchange","|Power Exchange|\nExchange your current power/Get a chance to duplicate it"},
 			{"powerswap","|Power Hungry|\nActivate - Any power you used is immediately replaced, lasts 5 seconds"},
@@ -187,6 +189,7 @@ public class pwrBarScript : MonoBehaviour {
 
 
 
+		bool isFreeUse = touchedPower.transform.GetChild (0).gameObject.activeSelf;
 		// Done before the bag check, so it also happens when a bag covers the cost.
 		if (touchedPower.transform.GetChild (0).gameObject.activeSelf ) {
 			for (int i = 0; i < pwrBarObjects.Length; i++) {
@@ -208,7 +211,7 @@ public class pwrBarScript : MonoBehaviour {
 
 		}
 
-		if (touchedPower.transform.GetChild (0).gameObject.activeSelf ) {
+		if (isFreeUse) {
 			for (int i = 0; i < pwrBarObjects.Length; i++) {
                 pwrBarObjects [i].transform.GetChild (0).gameObject.SetActive (false);
 			}
