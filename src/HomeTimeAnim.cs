@@ -971,8 +971,8 @@ public class HomeTimeAnim : MonoBehaviour {
 		int.TryParse (tchedObj.transform.GetChild (3).GetComponent<Text> ().text, out gemCostUnlimitedPower);
 
 		if (gameController.savPurchaseDict [tchedObj.name] == 0) {
-			// Offer buttons appear when the balance covers the price (a balance equal to it was offered
-			// nothing and no message, mended), and each hides again after 2 seconds.
+			// Offer buttons appear when the balance covers the price, and each hides again after 2
+			// seconds.
 			if (coinCostUnlimitedPower > gameController.savPlayerStats ["credits"] && gemCostUnlimitedPower > gameController.savPurchaseDict ["gems"]) {
 				StartCoroutine (fadeText (confirmationTxt, "You don't have required credits or gems"));
 			} else if (coinCostUnlimitedPower <= gameController.savPlayerStats ["credits"] && gemCostUnlimitedPower <= gameController.savPurchaseDict ["gems"]) {

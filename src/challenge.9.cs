@@ -188,7 +188,7 @@ public partial class challenge : MonoBehaviour {
             if (!isMultiplayer)
             {
                 int draws = 0;
-                // With all 27 solved this drew forever (a hang at scene start): after 1000 draws a solved word is let through.
+                // After 1000 draws a solved word is let through.
                 while (solvedWordList.Contains(word) && draws++ < 1000)//to avoid same word duplicated
                 {
                     word = Word2Dictionary(selWord);
