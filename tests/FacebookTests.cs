@@ -22,8 +22,6 @@ public class FacebookTests : IDisposable
 
     public void Dispose()
     {
-        FB.LogOut();   // the stand-in's login lives in the process, past the launch
-        FirebaseAuth.DefaultInstance.SignOut();
         Environment.SetEnvironmentVariable("FACEBOOK_REQUESTS_PATH", null);
     }
 

@@ -3,8 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Facebook.Unity;
-using Firebase.Auth;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandIn;
@@ -201,32 +199,24 @@ public class RoundTests
     public void SecondLookCostsAMoveAndAnotherClueAsksForFacebookThenCostsTwoCredits()
     {
         Environment.SetEnvironmentVariable("FACEBOOK_REQUESTS_PATH", TestGame.NewFolder());
-        try
-        {
-            TestGame.Launch();
-            TestGame.Run("wait 1", "click PlayButton");
-            ClueTyped();
-            TestGame.Run("click PickAnotherClueButton");
-            Assert.NotNull(Player.FindActive("FacebookPop"));
-            Assert.Equal(100, gameController.savPlayerStats["credits"]);
-            TestGame.Run("click FacebookPopLoginButton", "click FacebookPopCloseButton", "click GoButton", "click SecondLookButton");
-            Assert.Equal("12", Text("MovesLeft"));
-            Assert.Null(Player.FindActive("SecondLookButton"));
+        TestGame.Launch();
+        TestGame.Run("wait 1", "click PlayButton");
+        ClueTyped();
+        TestGame.Run("click PickAnotherClueButton");
+        Assert.NotNull(Player.FindActive("FacebookPop"));
+        Assert.Equal(100, gameController.savPlayerStats["credits"]);
+        TestGame.Run("click FacebookPopLoginButton", "click FacebookPopCloseButton", "click GoButton", "click SecondLookButton");
+        Assert.Equal("12", Text("MovesLeft"));
+        Assert.Null(Player.FindActive("SecondLookButton"));
 
-            TestGame.Run("click SettingsButton", "click RestartButton", "wait 2", "click PlayButton", "wait 1");
-            gameController round = gameController.gameControllerScript;
-            Assert.Equal("2", Text("PickAnotherCost"));
-            TestGame.Run("click PickAnotherClueButton", "wait 2");
-            Assert.Equal(98, gameController.savPlayerStats["credits"]);
-            Assert.NotSame(round, gameController.gameControllerScript);   // reloaded,
-            Assert.Null(Player.FindActive("PlayButton"));                 // and the new clue's round started by itself
-            Assert.Empty(TestGame.Exceptions);
-        }
-        finally
-        {
-            FB.LogOut();
-            FirebaseAuth.DefaultInstance.SignOut();
-            Environment.SetEnvironmentVariable("FACEBOOK_REQUESTS_PATH", null);
-        }
+        TestGame.Run("click SettingsButton", "click RestartButton", "wait 2", "click PlayButton", "wait 1");
+        gameController round = gameController.gameControllerScript;
+        Assert.Equal("2", Text("PickAnotherCost"));
+        TestGame.Run("click PickAnotherClueButton", "wait 2");
+        Assert.Equal(98, gameController.savPlayerStats["credits"]);
+        Assert.NotSame(round, gameController.gameControllerScript);   // reloaded,
+        Assert.Null(Player.FindActive("PlayButton"));                 // and the new clue's round started by itself
+        Assert.Empty(TestGame.Exceptions);
+        Environment.SetEnvironmentVariable("FACEBOOK_REQUESTS_PATH", null);
     }
 }

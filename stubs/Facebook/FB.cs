@@ -98,12 +98,6 @@ namespace Facebook.Unity
             if (callback != null) callback(new Result { AccessToken = AccessToken.CurrentAccessToken, ResultDictionary = new Dictionary<string, object>() });
         }
 
-        // Not called by the game; tests log out so that the next launch starts logged out.
-        public static void LogOut()
-        {
-            AccessToken.CurrentAccessToken = null;
-        }
-
         /// <summary>Sends an app request from the stand-in user; with no recipients, to the friends setting.</summary>
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
             IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "",

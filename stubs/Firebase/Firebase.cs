@@ -54,7 +54,7 @@ namespace Firebase.Auth
 
         public static FirebaseAuth DefaultInstance { get { return instance; } }
 
-        public FirebaseUser CurrentUser { get; private set; }
+        public FirebaseUser CurrentUser { get; internal set; }
 
         public Task<FirebaseUser> SignInWithCredentialAsync(Credential credential)
         {
@@ -69,7 +69,5 @@ namespace Firebase.Auth
             };
             return Task.FromResult(CurrentUser);
         }
-
-        public void SignOut() { CurrentUser = null; }
     }
 }

@@ -91,6 +91,8 @@ namespace UnityStandIn
             time = 0;
             Application.ForgetDestroyedListeners();
             Social.Reset();
+            Facebook.Unity.AccessToken.CurrentAccessToken = null;   // each start is logged out
+            Firebase.Auth.FirebaseAuth.DefaultInstance.CurrentUser = null;
             if (Application.platform == RuntimePlatform.IPhonePlayer) IosHost.Reset();
         }
 
