@@ -38,7 +38,7 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        public bool IsLoaded, IsDestroyed;
+        public bool IsLoaded;
 
         public BannerView(string adUnitId, AdSize size, AdPosition position) { }
 
@@ -48,7 +48,7 @@ namespace GoogleMobileAds.Api
             MobileAds.Record("banner");
         }
 
-        public void Destroy() { IsDestroyed = true; }
+        public void Destroy() { }
     }
 
     public class InterstitialAd

@@ -35,14 +35,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-
-        // The image is not kept: a blank PNG of the texture's size.
-        public byte[] EncodeToPNG()
-        {
-            var ms = new MemoryStream();
-            Png.WriteBlank(ms, width, height);
-            return ms.ToArray();
-        }
     }
 
     // Writes a blank (black, 1-bit grey) PNG image.

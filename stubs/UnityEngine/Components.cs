@@ -88,9 +88,7 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetBool(string name, bool value) { parameters[name] = value ? 1 : 0; }
-        public int GetInteger(string name) { return (int)GetFloat(name); }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out float v) ? v : 0; }
-        public bool GetBool(string name) { return GetFloat(name) != 0; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

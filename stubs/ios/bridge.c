@@ -46,23 +46,6 @@ void _LeaveIosMultiplayer(void)
     console("leaving the match");
 }
 
-int freeMem(void *ptr)
-{
-    if (ptr == NULL || ptr != cloud) return 0;
-    free(cloud);
-    cloud = NULL;
-    return 1;
-}
-
-int freeMem2(void *ptr)
-{
-    if (ptr == NULL || ptr != to_unity) return 0;
-    free(to_unity);
-    to_unity = NULL;
-    to_unity_len = 0;
-    return 1;
-}
-
 void *_SendMultiplayerMessageToUnity(int *len)
 {
     *len = to_unity_len;
