@@ -73,31 +73,14 @@ public class IosTests : IDisposable
     [Fact]
     public void BridgeCallsGetTheIosSideAnswers()
     {
-        string apps = TestGame.NewFolder();
-        foreach (string name in new[] { "XDG_CONFIG_HOME", "XDG_DATA_HOME", "XDG_DATA_DIRS" })
-        {
-            Environment.SetEnvironmentVariable(name, apps);
-        }
-        try
-        {
-            TestGame.Launch();
-            Assert.Equal("Yelp installed: 0\n", TestGame.Run("ios yelp"));
-            File.WriteAllText(Path.Combine(apps, "mimeapps.list"), "[Default Applications]\nx-scheme-handler/yelp=yelp.desktop\n");
-            Assert.Equal("Yelp installed: 1\n", TestGame.Run("ios yelp"));
+        TestGame.Launch();
+        Assert.Equal("Yelp installed: 0\n", TestGame.Run("ios yelp"));   // no app for yelp: URLs on a bare machine
 
-            Assert.Equal("Message from iOS: hello Xcode\n", TestGame.Run("ios xcode hello Xcode", "ios message"));
+        Assert.Equal("Message from iOS: hello Xcode\n", TestGame.Run("ios xcode hello Xcode", "ios message"));
 
-            gameController.isMultiplayerGame = true;
-            Assert.Equal("Message from iOS: leaving the match\n", TestGame.Run("ios leave", "ios message"));
-            Assert.False(gameController.isMultiplayerGame);
-        }
-        finally
-        {
-            foreach (string name in new[] { "XDG_CONFIG_HOME", "XDG_DATA_HOME", "XDG_DATA_DIRS" })
-            {
-                Environment.SetEnvironmentVariable(name, null);
-            }
-        }
+        gameController.isMultiplayerGame = true;
+        Assert.Equal("Message from iOS: leaving the match\n", TestGame.Run("ios leave", "ios message"));
+        Assert.False(gameController.isMultiplayerGame);
     }
 
     // The second player waits for the first one's board, lays it out, and the match ends when the

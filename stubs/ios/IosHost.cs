@@ -13,9 +13,6 @@ namespace UnityStandIn
 {
     public static class IosHost
     {
-        // Read by the C side; the managed environment (what tests set) is not the process's.
-        static readonly string[] NativeSettings = { "HOME", "XDG_CONFIG_HOME", "XDG_DATA_HOME", "XDG_DATA_DIRS" };
-
         [DllImport("__Internal")]
         static extern void IosHost_SetSetting(string name, string value);
 
@@ -46,7 +43,6 @@ namespace UnityStandIn
         // Player.Start on iOS: the settings as they are now, no match, message or matchmaking left over.
         internal static void Reset()
         {
-            foreach (string name in NativeSettings) IosHost_SetSetting(name, Environment.GetEnvironmentVariable(name));
             IosHost_SetSetting("IOS_ICLOUD_PATH", Settings.Folder("IOS_ICLOUD_PATH", "wordgame-icloud"));
             IosHost_Reset();
             Leave();

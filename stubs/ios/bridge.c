@@ -3,8 +3,8 @@
 // program. Plain buffers: multiplayer messages wait here for Unity or for the iOS host's other half
 // (IosHost.cs), which plays the match and calls RecieveMessageFromIos. iCloud data is a file in
 // the folder IOS_ICLOUD_PATH (default ~/.local/share/wordgame-icloud). The Yelp check asks, as
-// canOpenURL does, whether an app is registered for yelp: URLs (x-scheme-handler/yelp in the XDG
-// MIME lists). Lines for Xcode go to standard error; _MessageFromIOS answers the last console line.
+// canOpenURL does, whether an app is registered for yelp: URLs (an x-scheme-handler/yelp entry in
+// the user's ~/.config/mimeapps.list). Lines for Xcode go to standard error; _MessageFromIOS answers the last console line.
 #include <errno.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -71,43 +71,18 @@ void _StartIosMatchMaking(int tier)
     console(line);
 }
 
-static int lists_yelp(const char *file)
-{
-    FILE *f = fopen(file, "r");
-    if (f == NULL) return 0;
-    char line[4096];
-    int removed = 0, found = 0;
-    const char *key = "x-scheme-handler/yelp=";
-    while (!found && fgets(line, sizeof line, f) != NULL)
-    {
-        line[strcspn(line, "\r\n")] = 0;
-        if (line[0] == '[') removed = strcmp(line, "[Removed Associations]") == 0;
-        else if (!removed && strncmp(line, key, strlen(key)) == 0 && line[strlen(key)] != 0) found = 1;
-    }
-    fclose(f);
-    return found;
-}
-
 int isYelpInstalled(void)
 {
-    const char *home = getenv("HOME") ? getenv("HOME") : ".";
-    const char *config = getenv("XDG_CONFIG_HOME"), *data = getenv("XDG_DATA_HOME"), *dirs = getenv("XDG_DATA_DIRS");
-    char file[4096], list[4096];
-    if (config != NULL && *config) snprintf(file, sizeof file, "%s/mimeapps.list", config);
-    else snprintf(file, sizeof file, "%s/.config/mimeapps.list", home);
-    if (lists_yelp(file)) return 1;
-    if (data != NULL && *data) snprintf(list, sizeof list, "%s", data);
-    else snprintf(list, sizeof list, "%s/.local/share", home);
-    size_t n = strlen(list);
-    snprintf(list + n, sizeof list - n, ":%s", dirs != NULL && *dirs ? dirs : "/usr/local/share:/usr/share");
-    for (char *dir = strtok(list, ":"); dir != NULL; dir = strtok(NULL, ":"))
-    {
-        snprintf(file, sizeof file, "%s/applications/mimeapps.list", dir);
-        if (lists_yelp(file)) return 1;
-        snprintf(file, sizeof file, "%s/applications/mimeinfo.cache", dir);
-        if (lists_yelp(file)) return 1;
-    }
-    return 0;
+    const char *key = "x-scheme-handler/yelp=";
+    char file[4096], line[4096];
+    int found = 0;
+    snprintf(file, sizeof file, "%s/.config/mimeapps.list", getenv("HOME") != NULL ? getenv("HOME") : ".");
+    FILE *f = fopen(file, "r");
+    if (f == NULL) return 0;
+    while (!found && fgets(line, sizeof line, f) != NULL)
+        found = strncmp(line, key, strlen(key)) == 0 && line[strlen(key)] > ' ';
+    fclose(f);
+    return found;
 }
 
 void _PrintMessageFromUnity(const char *text)
