@@ -76,17 +76,17 @@ public class FacebookTests : IDisposable
         SendChallenge();
         TestGame.Launch();
         TestGame.Run("wait 1", "click SocialButton", "click FacebookLoginButton", "wait 0.1");
-        Assert.Equal("Play Challenge", Text("PlayButtonText"));
+        Assert.Equal("Play Challenge", TestGame.Text("PlayButtonText"));
         TestGame.Run("click PlayButton", "wait 5");
-        Assert.Equal("A small domesticated carnivore", Text("Trivia"));
-        Assert.Equal("2", Text("PickAnotherCost"));
+        Assert.Equal("A small domesticated carnivore", TestGame.Text("Trivia"));
+        Assert.Equal("2", TestGame.Text("PickAnotherCost"));
         TestGame.Run("click GoButton", "wait 1");
         TestGame.Run(TestGame.SolveBoard("CAT"));
         TestGame.Run("wait 1");
-        Assert.Equal("Sucess", Text("ChallengeText"));
+        Assert.Equal("Sucess", TestGame.Text("ChallengeText"));
 
         TestGame.Run("click SettingsButton", "click RestartButton", "wait 2");
-        Assert.Equal("PLAY", Text("PlayButtonText"));
+        Assert.Equal("PLAY", TestGame.Text("PlayButtonText"));
         Assert.Single(Directory.GetFiles(requests));   // the invite is left
         Assert.Empty(TestGame.Exceptions);
     }
@@ -100,7 +100,7 @@ public class FacebookTests : IDisposable
         Assert.True(gameController.gameControllerScript.letterBoard.activeInHierarchy);
         TestGame.Run(TestGame.SolveBoard("CAT"));
         TestGame.Run("wait 1");
-        Assert.Equal("Sucess", Text("ChallengeText"));
+        Assert.Equal("Sucess", TestGame.Text("ChallengeText"));
     }
 
     // A friend (user 1001) sends user 1000 an invite, then a challenge, through the stand-in's send call.
@@ -129,6 +129,4 @@ public class FacebookTests : IDisposable
     }
 
     static GameObject Find(string name) => Player.AllObjects.First(go => go.name == name);
-
-    static string Text(string name) => Player.FindActive(name).GetComponent<Text>().text;
 }

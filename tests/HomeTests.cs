@@ -17,8 +17,6 @@ public class HomeTests
 
     static GameObject Obj(string name) => Player.AllObjects.Single(g => g.name == name);
 
-    static string Text(string name) => Obj(name).GetComponent<Text>().text;
-
     [Fact]
     public void StoreSellsHeartsPowerCellsAndAPowerShellThatStayAfterAReload()
     {
@@ -32,7 +30,7 @@ public class HomeTests
         TestGame.Run("wait 1", "click StoreButton", "click heart1", "click StoreBuyButton",
             "click battery10", "click StoreBuyButton", "click 7daypower", "click BuyWithGemButton", "click StoreBuyButton",
             "click StoreCloseButton");
-        Assert.StartsWith("6:23:5", Text("UnlimTimeLeft"));
+        Assert.StartsWith("6:23:5", TestGame.Text("UnlimTimeLeft"));
         RestartAndRelaunch();
 
         Assert.Equal(1000 - 50 - 180, gameController.savPlayerStats["credits"]);
@@ -52,12 +50,12 @@ public class HomeTests
         Assert.Contains("StoreConfirmText: Not enough credits!", TestGame.Run("click battery10", "show"));
         // An offer left open by one item does not buy another at its price.
         TestGame.Run("click battery5", "click 30daypower");
-        Assert.Equal("You don't have required credits or gems", Text("StoreConfirmText"));
+        Assert.Equal("You don't have required credits or gems", TestGame.Text("StoreConfirmText"));
         Assert.False(Obj("StoreBuyButton").activeSelf);
 
         TestGame.Run("click StoreCloseButton", "click VaultButton", "tap StoreKey_common", "click KeyBuyButton");
         Assert.True(Obj("VaultEmpty").activeSelf);
-        Assert.Equal("Not enough credits!", Text("KeyShopText"));
+        Assert.Equal("Not enough credits!", TestGame.Text("KeyShopText"));
         Assert.Equal(0, gameController.savVaultKeys["total"]);
         Assert.Equal(100, gameController.savPlayerStats["credits"]);
     }
@@ -72,7 +70,7 @@ public class HomeTests
             gameController.savTimers["1daypower"] = DateTime.Now.AddDays(-2).ToString("yyyyMMddHHmm");
         });
         TestGame.Run("wait 1", "click StoreButton", "click 7daypower");
-        Assert.Equal("You already have an 1daypower power shell", Text("StoreConfirmText"));
+        Assert.Equal("You already have an 1daypower power shell", TestGame.Text("StoreConfirmText"));
 
         // Closing the store sets up the power bar, where the day-old shell expires; a balance equal
         // to the price then buys the next.
@@ -92,10 +90,10 @@ public class HomeTests
             gameController.savVaultKeys["total"] = 1;
         });
         TestGame.Run("wait 1", "click VaultButton", "tap StoreKey_epic");
-        Assert.StartsWith("Random loot may include:\n12-25 Credits", Text("KeyShopText"));
+        Assert.StartsWith("Random loot may include:\n12-25 Credits", TestGame.Text("KeyShopText"));
         TestGame.Run("click KeyBuyButton", "tap VaultKey0", "click TurnKeyButton",
             "click RewardCard0", "click RewardCard1", "click RewardCard2", "wait 1.1");
-        int won = Enumerable.Range(0, 3).Sum(i => int.Parse(Text("RewardCard" + i + "Text").TrimStart('+')));
+        int won = Enumerable.Range(0, 3).Sum(i => int.Parse(TestGame.Text("RewardCard" + i + "Text").TrimStart('+')));
         TestGame.Run("wait 3");
         Assert.False(Obj("GoodieBag").activeSelf);
         TestGame.Run("click VaultCloseButton", "wait 1");
@@ -118,7 +116,7 @@ public class HomeTests
             gameController.savPowerShard["current"] = 3;
         });
         TestGame.Run("wait 1", "click SkillTreeButton", "click longswap1", "click ActivateTalentButton", "wait 0.6");
-        Assert.Equal("2/2", Text("ShardCount"));
+        Assert.Equal("2/2", TestGame.Text("ShardCount"));
         TestGame.Run("click IconZoomCloseButton", "wait 0.6", "click SkillRestartButton", "wait 1");
         TestGame.Launch(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH"));
         Assert.Equal(1, gameController.savSkilltree["longswap"]);
@@ -142,7 +140,7 @@ public class HomeTests
         TestGame.LaunchProfile(() => gameController.savPlayerStats["credits"] = 1999);
         TestGame.Run("wait 1", "click SkillTreeButton", "click longswap1", "click ResetTalentsButton");
         Assert.False(Obj("ActivateTalentButton").activeSelf);
-        Assert.Equal("You Don't have 2000 credits", Text("ResetMessage"));
+        Assert.Equal("You Don't have 2000 credits", TestGame.Text("ResetMessage"));
         Assert.False(Obj("ResetWarning").activeSelf);
     }
 

@@ -130,7 +130,7 @@ public class IosTests : IDisposable
         peer.Send(Encoding.ASCII.GetBytes("O" + board.word));
         TestGame.Run("wait 1");
 
-        Assert.Equal(PlayGamesTests.Text("OpponentName") + " Won The Game!", PlayGamesTests.Text("OpponentWonText"));
+        Assert.Equal(TestGame.Text("OpponentName") + " Won The Game!", TestGame.Text("OpponentWonText"));
         while (peer.Receive() != null) { }
         Assert.True(peer.PeerLeft);
         Assert.Empty(TestGame.Exceptions);
@@ -143,11 +143,11 @@ public class IosTests : IDisposable
         TestGame.Launch();
         gameController.savPlayerStats["level"] = 3;
         TestGame.Run("wait 1", "click MultiplayerButton", "wait 1");
-        Assert.Equal("Connecting...", PlayGamesTests.Text("MultiplayerButtonText"));
+        Assert.Equal("Connecting...", TestGame.Text("MultiplayerButtonText"));
 
         TestGame.Run("ios cancel", "wait 1");
 
-        Assert.Equal("Play Multiplayer", PlayGamesTests.Text("MultiplayerButtonText"));
+        Assert.Equal("Play Multiplayer", TestGame.Text("MultiplayerButtonText"));
         Assert.Equal(100, gameController.savPlayerStats["credits"]);
         Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(rooms, "waiting", "2")));
         Assert.Empty(TestGame.Exceptions);

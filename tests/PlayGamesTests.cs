@@ -31,11 +31,6 @@ public class PlayGamesTests
         return stream.ToArray();
     }
 
-    internal static string Text(string name)
-    {
-        return Player.FindActive(name)?.GetComponent<Text>().text;
-    }
-
     static bool RoomsEmpty()
     {
         return Directory.GetFileSystemEntries(Path.Combine(rooms, "rooms")).Length == 0;
@@ -119,7 +114,7 @@ public class PlayGamesTests
         peer.Send(Encoding.ASCII.GetBytes("O" + board.word));
         TestGame.Run("wait 1");
 
-        Assert.Equal(Text("OpponentName") + " Won The Game!", Text("OpponentWonText"));
+        Assert.Equal(TestGame.Text("OpponentName") + " Won The Game!", TestGame.Text("OpponentWonText"));
         Assert.Equal(75, gameController.savPlayerStats["credits"]);
         while (peer.Receive() != null) { }
         Assert.True(peer.PeerLeft);
@@ -133,15 +128,15 @@ public class PlayGamesTests
     {
         Launch(2);
         TestGame.Run("wait 1", "click MultiplayerButton", "wait 1");
-        Assert.Equal("Reach Level 3 To Play Multiplayer", Text("MultiplayerButtonText"));
+        Assert.Equal("Reach Level 3 To Play Multiplayer", TestGame.Text("MultiplayerButtonText"));
         Assert.False(Directory.Exists(Path.Combine(rooms, "waiting")));
 
         gameController.savPlayerStats["level"] = 3;
         TestGame.Run("wait 1", "click MultiplayerButton", "wait 30");
-        Assert.Equal("Connecting...", Text("MultiplayerButtonText"));
+        Assert.Equal("Connecting...", TestGame.Text("MultiplayerButtonText"));
         TestGame.Run("wait 31");
 
-        Assert.Equal("Play Multiplayer", Text("MultiplayerButtonText"));
+        Assert.Equal("Play Multiplayer", TestGame.Text("MultiplayerButtonText"));
         Assert.Equal(100, gameController.savPlayerStats["credits"]);
         Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(rooms, "waiting", "2")));
         Assert.False(gameController.isMultiplayerGame);
@@ -166,7 +161,7 @@ public class PlayGamesTests
         TestGame.Run("wait 2");
 
         Assert.Equal(7, gameController.savPlayerStats["level"]);
-        Assert.Equal("7", Text("Level"));
+        Assert.Equal("7", TestGame.Text("Level"));
         Assert.Equal(7, saveLoadManager.LoadPLayer().playerStats["level"]);
         Assert.Empty(TestGame.Exceptions);
     }

@@ -12,21 +12,6 @@ public class RoundTests
 {
     static readonly string[] TwoLetterWords = "GO OX PH AB XX XY MS MU AS PI AW ER DO RE MI NO AD MA IN UP ON CE BC SO BY BE YO".Split(' ');
 
-    static string Text(string name) => Player.AllObjects.Last(g => g.name == name).GetComponent<Text>().text;
-
-    // Play, the clue typed out (Go shows when it is), Go.
-    static void PlayAndGo()
-    {
-        TestGame.Run("wait 1", "click PlayButton");
-        ClueTyped();
-        TestGame.Run("click GoButton", "wait 1");
-    }
-
-    static void ClueTyped()
-    {
-        for (int s = 0; s < 30 && Player.FindActive("GoButton") == null; s++) TestGame.Run("wait 1");
-    }
-
     [Fact]
     public void ARoundIsSolvedRedeemedSavedAndTheRestartDrawsAnotherWord()
     {
@@ -34,32 +19,32 @@ public class RoundTests
         TestGame.LaunchProfile(() => Solved(new[] { "XX" }));
         string save = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
         TestGame.Run("wait 1", "click PlayButton", "wait 1");
-        string clue = Text("Trivia");
+        string clue = TestGame.Text("Trivia");
         TestGame.Run("wait 0.7");
-        Assert.True(Text("Trivia").Length < clue.Length);   // being typed
-        ClueTyped();
-        Assert.Equal(clue, Text("Trivia"));
+        Assert.True(TestGame.Text("Trivia").Length < clue.Length);   // being typed
+        TestGame.WaitForGo();
+        Assert.Equal(clue, TestGame.Text("Trivia"));
         TestGame.Run("click GoButton", "wait 1");
-        Assert.Equal("13", Text("MovesLeft"));
+        Assert.Equal("13", TestGame.Text("MovesLeft"));
 
         string word = gameController.wordOri;
         string[] slides = TestGame.SolveBoard(word);
         TestGame.Run(slides.Take(slides.Length - 1).ToArray());
-        Assert.Equal((13 - slides.Length + 1).ToString(), Text("MovesLeft"));
+        Assert.Equal((13 - slides.Length + 1).ToString(), TestGame.Text("MovesLeft"));
         gameController gc = gameController.gameControllerScript;
         gc.powerUpObjects[0].SetActive(true);   // a power showing on a slot, as activatePower puts it
         int redeemed = gameController.savPlayerInventory["battery"] + gameController.redemptionScorePercent + gameController.redemptionXpPercent;
         TestGame.Run(slides.Last(), "wait 4");
 
-        Assert.Equal("Sucess", Text("ChallengeText"));
-        Assert.False(string.IsNullOrEmpty(Text("KudosText")));
+        Assert.Equal("Sucess", TestGame.Text("ChallengeText"));
+        Assert.False(string.IsNullOrEmpty(TestGame.Text("KudosText")));
         Assert.Equal(word.Length, gameScore.scoreMultiplier);   // +1x a letter in easy mode
         Assert.All(gc.letterObjects, l => Assert.Equal("lettermat", l.GetComponent<SpriteRenderer>().material.name));
         Assert.False(gc.powerUpObjects[0].activeSelf);
         Assert.True(gameController.savPlayerInventory["battery"] + gameController.redemptionScorePercent + gameController.redemptionXpPercent > redeemed);
 
         TestGame.Run("click SettingsButton", "click RestartButton", "wait 2");
-        Assert.Equal("PLAY", Text("PlayButtonText"));
+        Assert.Equal("PLAY", TestGame.Text("PlayButtonText"));
         Assert.NotEqual(word, gameController.wordOri);
         TestGame.Launch(save);
         TestGame.Run("wait 1");
@@ -96,14 +81,14 @@ public class RoundTests
     public void AtLevel20TheMovesAreTheFewestSlidesAndThoseSolveIt()
     {
         TestGame.LaunchProfile(() => gameController.savPlayerStats["level"] = 20);
-        PlayAndGo();
+        TestGame.PlayAndGo();
         string[] slides = TestGame.SolveBoard(gameController.wordOri);
         Assert.Equal(slides.Length, gameController.totalMoves);
-        Assert.Equal(slides.Length.ToString(), Text("MovesLeft"));
+        Assert.Equal(slides.Length.ToString(), TestGame.Text("MovesLeft"));
 
         TestGame.Run(slides);
         TestGame.Run("wait 4");
-        Assert.Equal("Sucess", Text("ChallengeText"));
+        Assert.Equal("Sucess", TestGame.Text("ChallengeText"));
         Assert.Null(Player.FindActive("OutOfMovesPop"));
     }
 
@@ -131,20 +116,20 @@ public class RoundTests
     public void OutOfMovesShowsThePopUpAnAdGivesThreeMoreAndGivingUpCostsAHeart()
     {
         TestGame.LaunchProfile(() => gameController.savPlayerStats["level"] = 5);
-        PlayAndGo();
+        TestGame.PlayAndGo();
         TestGame.Run(Wiggle(gameController.totalMoves));
-        Assert.Equal("Out of moves!", Text("OutOfMovesPop"));
+        Assert.Equal("Out of moves!", TestGame.Text("OutOfMovesPop"));
 
         TestGame.Run("click ContinueButton", "wait 1");
         Assert.Null(Player.FindActive("OutOfMovesPop"));
-        Assert.Equal("3", Text("MovesLeft"));
+        Assert.Equal("3", TestGame.Text("MovesLeft"));
         TestGame.Run(Wiggle(3));
         Assert.NotNull(Player.FindActive("OutOfMovesPop"));
 
         TestGame.Run("click GiveUpButton", "wait 2");
         Assert.Equal(2, gameController.savPlayerStats["hearts"]);
         Assert.InRange((DateTime.Now - DateTime.ParseExact(gameController.savPlayerHeartTimer, "yyyyMMddHHmm", null)).TotalMinutes, 0, 2);
-        Assert.Equal("PLAY", Text("PlayButtonText"));
+        Assert.Equal("PLAY", TestGame.Text("PlayButtonText"));
         Assert.Empty(TestGame.Exceptions);
     }
 
@@ -171,10 +156,10 @@ public class RoundTests
             gameController.savPlayerStats["hearts"] = 1;
             gameController.savPlayerHeartTimer = DateTime.Now.ToString("yyyyMMddHHmm");
         });
-        PlayAndGo();
+        TestGame.PlayAndGo();
         TestGame.Run("click SettingsButton", "click QuitButton", "wait 2");
         Assert.Equal(0, gameController.savPlayerStats["hearts"]);
-        Assert.Equal("Get Hearts", Text("PlayButtonText"));
+        Assert.Equal("Get Hearts", TestGame.Text("PlayButtonText"));
         TestGame.Run("click PlayButton");
         Assert.NotNull(Player.FindActive("GetHeartsPop"));
     }
@@ -191,7 +176,7 @@ public class RoundTests
             });
             TestGame.Run("wait 51");   // two ticks of the heart timer (1 to 2 at 30 minutes went on to 3 at the next)
             Assert.Equal(after, gameController.savPlayerStats["hearts"]);
-            Assert.Equal(after == 3, Text("HeartTimer") == "FULL");
+            Assert.Equal(after == 3, TestGame.Text("HeartTimer") == "FULL");
         }
     }
 
@@ -201,17 +186,17 @@ public class RoundTests
         Environment.SetEnvironmentVariable("FACEBOOK_REQUESTS_PATH", TestGame.NewFolder());
         TestGame.Launch();
         TestGame.Run("wait 1", "click PlayButton");
-        ClueTyped();
+        TestGame.WaitForGo();
         TestGame.Run("click PickAnotherClueButton");
         Assert.NotNull(Player.FindActive("FacebookPop"));
         Assert.Equal(100, gameController.savPlayerStats["credits"]);
         TestGame.Run("click FacebookPopLoginButton", "click FacebookPopCloseButton", "click GoButton", "click SecondLookButton");
-        Assert.Equal("12", Text("MovesLeft"));
+        Assert.Equal("12", TestGame.Text("MovesLeft"));
         Assert.Null(Player.FindActive("SecondLookButton"));
 
         TestGame.Run("click SettingsButton", "click RestartButton", "wait 2", "click PlayButton", "wait 1");
         gameController round = gameController.gameControllerScript;
-        Assert.Equal("2", Text("PickAnotherCost"));
+        Assert.Equal("2", TestGame.Text("PickAnotherCost"));
         TestGame.Run("click PickAnotherClueButton", "wait 2");
         Assert.Equal(98, gameController.savPlayerStats["credits"]);
         Assert.NotSame(round, gameController.gameControllerScript);   // reloaded,

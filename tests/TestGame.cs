@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandIn;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -48,6 +49,26 @@ static class TestGame
         set();
         saveLoadManager.savePlayer();
         Launch(save);
+    }
+
+    /// <summary>The text of the active object of that name (null when none is active).</summary>
+    public static string Text(string name)
+    {
+        return Player.FindActive(name)?.GetComponent<Text>().text;
+    }
+
+    /// <summary>PLAY, then Go once the clue has been typed out.</summary>
+    public static void PlayAndGo()
+    {
+        Run("wait 1", "click PlayButton");
+        WaitForGo();
+        Run("click GoButton", "wait 1");
+    }
+
+    /// <summary>Waits (30 s at most) until Go shows, when the clue has been typed out.</summary>
+    public static void WaitForGo()
+    {
+        for (int s = 0; s < 30 && Player.FindActive("GoButton") == null; s++) Run("wait 1");
     }
 
     /// <summary>The letter board by cell: each active letter's character, '_' for an active empty slot.</summary>
