@@ -25,7 +25,7 @@ public class AdsAndPurchaseTests
         TestGame.Run("wait 3", "click PlayButton", "click WatchAdForHeartButton", "wait 1");
         Assert.Equal(1, gameController.savPlayerStats["hearts"]);
 
-        Play();
+        TestGame.PlayAndGo();
         Assert.True(FtueScript.Instance.bannerView.IsLoaded);
         TestGame.Run("click PowerSlot0", "click WatchAdForPowerButton", "wait 1");
         Assert.Equal(1, gameController.savPlayerInventory["battery"]);
@@ -43,7 +43,7 @@ public class AdsAndPurchaseTests
         // The restart right after an ad shows none; the next one at level 6 does.
         TestGame.Run("click SettingsButton", "click RestartButton", "wait 1");
         Assert.DoesNotContain("interstitial", MobileAds.Shown);
-        Play();
+        TestGame.PlayAndGo();
         TestGame.Run("click SettingsButton", "click RestartButton", "wait 1");
         Assert.Contains("interstitial", MobileAds.Shown);
         Assert.Empty(TestGame.Exceptions);
@@ -82,35 +82,22 @@ public class AdsAndPurchaseTests
     // A level-6 profile saved through the game's own save path, then started (the same board each time).
     static void LaunchLevel6(Action change)
     {
-        string save = TestGame.Launch();
-        gameController.savPlayerStats["level"] = 6;
-        gameController.savPlayerInventory["battery"] = 0;
-        gameController.savPowerBagCharges["longswap"] = 1;
-        change();
-        saveLoadManager.savePlayer();
-        TestGame.Launch(save);
-        UnityEngine.Random.InitState(6);
-    }
-
-    // PLAY, then Go once the clue has been written out.
-    static void Play()
-    {
-        TestGame.Run("click PlayButton");
-        for (int i = 0; i < 60 && Player.FindActive("GoButton") == null; i++)
+        TestGame.LaunchProfile(() =>
         {
-            TestGame.Run("wait 0.5");
-        }
-        TestGame.Run("click GoButton", "wait 1");
+            gameController.savPlayerStats["level"] = 6;
+            gameController.savPlayerInventory["battery"] = 0;
+            gameController.savPowerBagCharges["longswap"] = 1;
+            change();
+        });
+        UnityEngine.Random.InitState(6);
     }
 
     // Slides a letter into a next empty slot of the board.
     static void Slide()
     {
-        Transform board = gameController.gameControllerScript.letterBoard.transform;
-        var tiles = Enumerable.Range(0, board.childCount).Select(i => board.GetChild(i)).Where(t => t.gameObject.activeSelf).ToList();
-        var (from, to) = tiles.Where(t => t.gameObject.tag == "letter")
-            .SelectMany(l => tiles.Where(e => e.gameObject.tag == "emptySlot").Select(e => (l.localPosition, e.localPosition)))
-            .First(p => Math.Abs(Math.Round(p.Item1.x - p.Item2.x)) + Math.Abs(Math.Round(p.Item1.y - p.Item2.y)) == 1);
-        TestGame.Run($"drag {from.x:0},{from.y:0} {to.x:0},{to.y:0}");
+        var board = TestGame.Board();
+        var (from, to) = board.Keys.Where(k => board[k] != '_')
+            .SelectMany(l => board.Keys.Where(e => board[e] == '_' && Math.Abs(e.x - l.x) + Math.Abs(e.y - l.y) == 1).Select(e => (l, e))).First();
+        TestGame.Run($"drag {from.x},{from.y} {to.x},{to.y}");
     }
 }

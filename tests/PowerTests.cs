@@ -12,16 +12,16 @@ public class PowerTests
     /// <summary>A level-1 profile with these talents (tutorials done) made through the save path, launched.</summary>
     static void Profile(string talents, Action more = null)
     {
-        string save = TestGame.Launch();
-        foreach (string key in gameController.savFitueValues.Keys.ToList()) gameController.savFitueValues[key] = 1;
-        foreach (string talent in talents.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+        TestGame.LaunchProfile(() =>
         {
-            gameController.savSkilltree[talent] = 1;
-            if (gameController.savPowerBagCharges.ContainsKey(talent)) gameController.savPowerBagCharges[talent] = 1;
-        }
-        more?.Invoke();
-        saveLoadManager.savePlayer();
-        TestGame.Launch(save);
+            foreach (string key in gameController.savFitueValues.Keys.ToList()) gameController.savFitueValues[key] = 1;
+            foreach (string talent in talents.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            {
+                gameController.savSkilltree[talent] = 1;
+                if (gameController.savPowerBagCharges.ContainsKey(talent)) gameController.savPowerBagCharges[talent] = 1;
+            }
+            more?.Invoke();
+        });
     }
 
     /// <summary>
