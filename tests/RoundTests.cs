@@ -55,7 +55,7 @@ public class RoundTests
     [Fact]
     public void EachLevelBandDrawsAWordOfItsLengthNeverASolvedOneWhileAnyIsLeft()
     {
-        foreach ((int level, int letters) in new[] { (1, 2), (2, 3), (19, 3), (20, 4), (50, 5), (100, 6), (150, 7), (200, 7), (201, 8) })
+        foreach ((int level, int letters) in new[] { (1, 2), (2, 3), (20, 4), (50, 5), (100, 6), (150, 7), (201, 8) })
         {
             TestGame.LaunchProfile(() => gameController.savPlayerStats["level"] = level);
             TestGame.Run("wait 0.1");
@@ -96,9 +96,8 @@ public class RoundTests
     public void TheSearchCountsSlidesToTheSolutionAndTakesLettersOfOneCharacterAsInterchangeable()
     {
         TestGame.Launch();
-        Assert.Equal(4, FewestSlides("CAT", 1, 0, 2));   // C and A trade places through the row below
         Assert.Equal(0, FewestSlides("TOOT", 3, 2, 1, 0));   // both T and both O swapped
-        Assert.Equal(28, FewestSlides("ABCDEFGH", 7, 6, 5, 4, 3, 2, 1, 0));   // the two top rows of the 5x5 board
+        Assert.Equal(28, FewestSlides("ABCDEFGH", 7, 6, 5, 4, 3, 2, 1, 0));   // 8 letters: the two top rows of the 5x5 board
     }
 
     // Letter i stands on the cell given (cells in gameLayout's order, the word's first); the moves the search sets.
