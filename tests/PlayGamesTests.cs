@@ -8,7 +8,6 @@ using System.Text;
 using Firebase.Analytics;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 
