@@ -674,6 +674,15 @@ public partial class challenge : MonoBehaviour
             { "MAYBE", "By Chance" },
             { "MADLY", "In An Uncontrolled Manner" }
         };
+        return DrawWord(allWords, selWord);
+    }
+
+    /// <summary>
+    /// The round's word from a five- to eight-letter table (Word5Dictionary to Word8Dictionary): stores it in the
+    /// word field and its definition in wordMeaning, and returns it.
+    /// </summary>
+    private string DrawWord(Dictionary<string, string> allWords, string selWord)
+    {
         // The multiplayer branch takes the shared word as given, so every player looks up the same
         // word in the same table and sees the same meaning.
         if (isMultiplayer == true)
@@ -685,8 +694,8 @@ public partial class challenge : MonoBehaviour
         else
         {
             // The int overload of UnityEngine.Random.Range excludes the upper bound, so the index
-            // runs from 0 to Count - 1 and can never point past the last entry. With 650 entries,
-            // for example, the index falls between 0 and 649.
+            // runs from 0 to Count - 1 and can never point past the last entry. For example, with
+            // 650 entries the index falls between 0 and 649.
             int index = UnityEngine.Random.Range(0, allWords.Count);
             // ElementAt on a Dictionary walks the enumeration from the start, so the cost grows
             // with the index. The enumeration order is not guaranteed by Dictionary, but any order

@@ -674,28 +674,6 @@ public partial class challenge : MonoBehaviour
             { "THROUGH", "From Beginning To End" },
             { "LIGHTLY", "Without Good Reason" }
         };
-        // The multiplayer branch takes the shared word as given, so every player looks up the same
-        // word in the same table and sees the same meaning.
-        if (isMultiplayer == true)
-        {
-            // This is assigned before the lookup below, so the field already holds the new word
-            // even if that lookup throws.
-            word = selWord;
-        }
-        else
-        {
-            // The int overload of UnityEngine.Random.Range excludes the upper bound, so the index
-            // runs from 0 to Count - 1 and can never point past the last entry. With 650 entries,
-            // for example, the index falls between 0 and 649.
-            int index = UnityEngine.Random.Range(0, allWords.Count);
-            // ElementAt on a Dictionary walks the enumeration from the start, so the cost grows
-            // with the index. The enumeration order is not guaranteed by Dictionary, but any order
-            // still gives each key an equal chance here.
-            word = allWords.ElementAt(index).Key;
-        }
-        // In single-player this lookup cannot fail, because the key was just taken from the same
-        // table. In multiplayer it fails for any selWord that is not in the table.
-        wordMeaning = allWords[word];
-        return word;
+        return DrawWord(allWords, selWord);
     }
 }
