@@ -1,12 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using Facebook.MiniJSON;
-using Facebook.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using Random = System.Random;
 
 public partial class challenge : MonoBehaviour
 {
