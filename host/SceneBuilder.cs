@@ -610,13 +610,14 @@ public static class SceneBuilder
         quest.questProgressRing = blocks.Select((b, i) => Img("QuestRing" + i, b)).ToArray();
         quest.questDoneTickMark = blocks.Select((b, i) => Go("QuestDone" + i, b, false)).ToArray();
         quest.questLock = blocks.Select((b, i) => Go("QuestLock" + i, b)).ToArray();
-        // The reward: a claim button whose child 0 is the reward text and child 1 the mask.
+        // The reward: a label whose child 0 is the reward text and child 1 the mask; the tick mark, shown while the
+        // quest is finished and not claimed, is its claim button.
         quest.rewardText = blocks.Select((b, i) =>
         {
             GameObject claim = Label("ClaimReward" + i, b, "Reward:");
             GameObject reward = Label("RewardText" + i, claim);
             Go("RewardMask" + i, claim);
-            claim.AddComponent<Button>().onClick.AddPersistentListener(() => quest.ParseRewards(reward));
+            quest.questDoneTickMark[i].AddComponent<Button>().onClick.AddPersistentListener(() => quest.ParseRewards(reward));
             return reward;
         }).ToArray();
         quest.q3FbLoginQuestClick = Btn("Quest3Button", blocks[2]);   // listeners added by the quest

@@ -259,7 +259,8 @@ public class FtueScript : MonoBehaviour
 
     /// <summary>
     /// Started at scene start when PLAY handed the reward key on (giveRewardKey): once the player said Go, the key
-    /// waits on the board; its touch (gameController.OnRewardKeyTouch) puts a common key in the vault.
+    /// waits on the board until the first touch; a touch on the key itself (gameController.OnRewardKeyTouch turns its
+    /// collider off) puts a rare key in the vault.
     /// </summary>
     public IEnumerator ActivateKeyReward()
     {
@@ -276,9 +277,9 @@ public class FtueScript : MonoBehaviour
             yield return null;
         }
         blueKey3star.SetActive(false);
-        if (gameController.savVaultKeys["total"] < 6)
+        if (!blueKey3star.GetComponent<BoxCollider2D>().enabled && gameController.savVaultKeys["total"] < 6)
         {
-            gameController.savVaultKeys["common"]++;
+            gameController.savVaultKeys["rare"]++;
             gameController.savVaultKeys["total"]++;
         }
     }

@@ -18,12 +18,19 @@ public class FtueTests
         Assert.Equal(new[] { "SkillTreeFtue" }, Shown("click SkillTreeButton"));
         Assert.Empty(Shown("click SkillCloseButton", "click SkillTreeButton"));
 
-        // The first PLAY handed the reward key on; it waits on this round's board, handed on once.
+        // The first PLAY handed the reward key on; it waits on this round's board, handed on once. A letter slid
+        // first takes the key away unpaid; the round after the next PLAY offers it again, and touched it pays a
+        // rare key.
         Assert.Equal(new[] { "blueKey3star" }, Shown("click SkillCloseButton", "click PlayButton", "wait 12", "click GoButton", "wait 1"));
         Assert.False(gameController.giveRewardKey);
         Assert.False(FtueScript.readyToGiveRewardKey);
+        Assert.Empty(Shown(TestGame.SolveBoard(gameController.wordOri)[0]));
+        Assert.Equal(0, gameController.savVaultKeys["total"]);
+        TestGame.Run("click SettingsButton", "click RestartButton", "wait 3", "click PlayButton", "wait 12", "click GoButton");
+        Assert.Equal(new[] { "blueKey3star" }, Shown("click SettingsButton", "click RestartButton", "wait 3", "click PlayButton", "wait 12", "click GoButton", "wait 1"));
         Assert.Empty(Shown("tap blueKey3star"));
-        Assert.Equal(1, gameController.savVaultKeys["common"]);
+        Assert.Equal(1, gameController.savVaultKeys["rare"]);
+        Assert.Equal(1, gameController.savVaultKeys["total"]);
         Assert.Equal(new[] { "HometimeFtue2ndTime" }, Shown("click RestartButton", "wait 3"));   // the key's touch opened the settings
         Assert.False(FtueScript.readyToGiveRewardKey);
         Assert.Equal(new[] { "KeyVaultFtue" }, Shown("click VaultButton", "wait 1"));

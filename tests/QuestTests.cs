@@ -44,10 +44,14 @@ public class QuestTests
         Assert.Equal(0, gameController.savCurrentQuestData[0]["Win 3 Games Without Using Power"]);
         Assert.NotNull(Player.FindActive("RewardReady"));
 
-        TestGame.Run("click QuestButton", "wait 1", "click ClaimReward0");
+        int battery = gameController.savPlayerInventory["battery"];
+        TestGame.Run("click QuestButton", "wait 1", "click QuestDone0");
         Assert.Equal("Claimed", gameController.savQuestReward[0]);
+        // Claimed once; a quest not finished has nothing to claim.
+        Assert.Contains("no active object", TestGame.Run("click QuestDone0", "click QuestDone1"));
         TestGame.Launch(save);
         Assert.Equal(125, gameController.savPlayerStats["credits"]);
+        Assert.Equal(battery, gameController.savPlayerInventory["battery"]);
         Assert.Equal(1, gameController.savQuestRewardClaimed[0]);
     }
 
@@ -55,7 +59,7 @@ public class QuestTests
     public void RatingTheGameCountsItsQuestAndPaysItsCredits()
     {
         LevelTwoWithQuests(("Solve 3 Words In A Row ", 0, "5 Powercells"), ("Win 3 Games Without Using Power", 0, "Rare key"), (null, 0, null));
-        TestGame.Run("wait 1", "click QuestButton", "wait 1", "click Quest3Button", "click ClaimReward2");
+        TestGame.Run("wait 1", "click QuestButton", "wait 1", "click Quest3Button", "click QuestButton", "click QuestDone2");
 
         Assert.Contains("market://details?id=com.example.wordgame", Player.OpenedUrls);
         Assert.True(gameController.savHasRated);
@@ -65,7 +69,7 @@ public class QuestTests
 
         // The other finished quests keep their rewards until they are claimed themselves.
         Assert.Equal(new[] { 0, 0, 1 }, gameController.savQuestRewardClaimed);
-        TestGame.Run("click ClaimReward0", "click ClaimReward1");
+        TestGame.Run("click QuestDone0", "click QuestDone1");
         Assert.Equal(15, gameController.savPlayerInventory["battery"]);
         Assert.Equal(1, gameController.savVaultKeys["rare"]);
     }
