@@ -1292,6 +1292,7 @@ public class gameController : MonoBehaviour
                                     if (indexOfClueLetterToSwap < wordOri.Length)//coupllword might be higher than emtpylesslength so wordori>indexOfClueLetterToSwap
                                     {
                                         string clueLetter = (wordOri[indexOfClueLetterToSwap]).ToString();
+                                        clueLetterOnboard = tile1.transform;
                                         foreach (GameObject letter in letterObjects)
                                         {
                                             Material letterMat = letter.GetComponent<SpriteRenderer>().material;
@@ -1324,6 +1325,7 @@ public class gameController : MonoBehaviour
                                         }
                                         else if (clueLetterOnboard.localPosition == tempPosTile1)
                                         {
+                                            powerUpActivated = false;
                                             foreach (GameObject emptySlot in emptyTiles)
                                             {
                                                 emptySlot.tag = "emptySlot";

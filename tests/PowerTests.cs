@@ -101,6 +101,21 @@ public class PowerTests
         Assert.Empty(TestGame.Exceptions);
     }
 
+    [Fact]
+    public void RevealUsedOnALetterAlreadyInPlaceLeavesItAndSlidesGoOn()
+    {
+        Profile("advantage unravel");
+        Play();
+        GameObject first = Gc.letterObjects[0];
+        TestGame.Run("drag 0,1 -1,1", "wait 3");    // I in its place, green in easy mode
+
+        TestGame.Run("hold " + At(Slot(0)) + " 0.6", "drag -1,1 -1,1", "wait 1");
+
+        Assert.Equal("-1,1", At(first));
+        Assert.True(SlideWorks());
+        Assert.Empty(TestGame.Exceptions);
+    }
+
     [Theory]
     [InlineData("extratile", "   0  _  _  _\n")]           // the extra slot, for 10 s
     [InlineData("powerexchange", "slot emptyTile1 (0,0) looks like ")]
