@@ -47,6 +47,11 @@ public class FacebookTests : IDisposable
         TestGame.Launch();
         TestGame.Run("wait 1", "click SocialButton", "click FacebookLoginButton");
         DealThirdQuest("Touch To Invite A Friend");
+        Environment.SetEnvironmentVariable("FACEBOOK_FRIEND_IDS", ",");   // no friend to pick: cancelled, not counted
+        TestGame.Run("click Quest3Button");
+        Assert.Equal(1, gameController.savFitueValues["fblogin"]);
+        Assert.Empty(Directory.GetFiles(requests));
+        Environment.SetEnvironmentVariable("FACEBOOK_FRIEND_IDS", null);
         TestGame.Run("click Quest3Button");
 
         Assert.Equal(2, gameController.savFitueValues["fblogin"]);

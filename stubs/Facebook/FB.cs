@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK (not the real SDK): sign-in always succeeds as the stand-in user
 // named by the settings FACEBOOK_USER_NAME and FACEBOOK_USER_ID; app requests (invites, challenges)
 // are files in the requests folder (setting FACEBOOK_REQUESTS_PATH), one JSON file per request, and
-// a request sent without recipients goes to the friends named by FACEBOOK_FRIEND_IDS.
+// a request sent without recipients goes to the friends named by FACEBOOK_FRIEND_IDS; with none, the
+// user can only cancel it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -105,6 +106,11 @@ namespace Facebook.Unity
         {
             List<string> recipients = to != null ? to.ToList()
                 : (Environment.GetEnvironmentVariable("FACEBOOK_FRIEND_IDS") ?? "1001").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
+            if (recipients.Count == 0)
+            {
+                if (callback != null) callback(new Result { Cancelled = true, ResultDictionary = new Dictionary<string, object>() });
+                return;
+            }
             var request = new AppRequestFile
             {
                 id = DateTime.UtcNow.Ticks.ToString(), fromId = StandInUserId, fromName = StandInUserName,
