@@ -26,7 +26,7 @@ public class AdsAndPurchaseTests
         Assert.Equal(1, gameController.savPlayerStats["hearts"]);
 
         TestGame.PlayAndGo();
-        Assert.True(FtueScript.Instance.bannerView.IsLoaded);
+        Assert.Contains("banner", MobileAds.Shown);
         TestGame.Run("click PowerSlot0", "click WatchAdForPowerButton", "wait 1");
         Assert.Equal(1, gameController.savPlayerInventory["battery"]);
 

@@ -41,7 +41,6 @@ public class PlayGamesTests
         Launch(1);
         TestGame.Run("wait 1", "click LeaderboardButton", "click AchievementsButton");
 
-        Assert.True(PlayGamesPlatform.Instance.IsAuthenticated);
         var lines = Player.Log.Select(l => l.message).ToList();
         Assert.Contains("Play Games: leaderboard UI shown", lines);
         Assert.Contains("Play Games: achievements UI shown", lines);

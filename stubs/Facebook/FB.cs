@@ -35,15 +35,11 @@ namespace Facebook.Unity
         IDictionary<string, object> ResultDictionary { get; }
     }
 
-    public interface ILoginResult : IResult
-    {
-        AccessToken AccessToken { get; }
-    }
+    public interface ILoginResult : IResult { }
 
     public interface IAppRequestResult : IResult
     {
         string RequestID { get; }
-        IEnumerable<string> To { get; }
     }
 
     public interface IGraphResult : IResult { }
@@ -53,9 +49,7 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public bool Cancelled { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
-        public AccessToken AccessToken { get; set; }
         public string RequestID { get; set; }
-        public IEnumerable<string> To { get; set; }
     }
 
     // One app request as kept in the requests folder.
@@ -96,7 +90,7 @@ namespace Facebook.Unity
         {
             AccessToken.CurrentAccessToken = new AccessToken { UserId = StandInUserId, TokenString = "standin-token-" + StandInUserId };
             UnityEngine.Debug.Log("Facebook: logged in as " + StandInUserName);
-            if (callback != null) callback(new Result { AccessToken = AccessToken.CurrentAccessToken, ResultDictionary = new Dictionary<string, object>() });
+            if (callback != null) callback(new Result { ResultDictionary = new Dictionary<string, object>() });
         }
 
         /// <summary>Sends an app request from the stand-in user; with no recipients, to the friends setting.</summary>
@@ -118,7 +112,7 @@ namespace Facebook.Unity
             };
             File.WriteAllText(Path.Combine(RequestsFolder, request.id + ".json"), JsonSerializer.Serialize(request));
             UnityEngine.Debug.Log("Facebook: app request " + request.id + " sent to " + string.Join(",", recipients));
-            if (callback != null) callback(new Result { RequestID = request.id, To = recipients, ResultDictionary = new Dictionary<string, object> { { "request", request.id } } });
+            if (callback != null) callback(new Result { RequestID = request.id, ResultDictionary = new Dictionary<string, object> { { "request", request.id } } });
         }
 
         /// <summary>The Graph API calls the game makes: GET /me/apprequests and DELETE /{request id}.</summary>

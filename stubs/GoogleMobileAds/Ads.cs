@@ -26,11 +26,7 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type = "reward";
-        public double Amount = 1;
-    }
+    public class Reward : EventArgs { }
 
     public enum AdSize { Banner, SmartBanner }
 
@@ -38,13 +34,10 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
-        public bool IsLoaded;
-
         public BannerView(string adUnitId, AdSize size, AdPosition position) { }
 
         public void LoadAd(AdRequest request)
         {
-            IsLoaded = true;
             MobileAds.Record("banner");
         }
 

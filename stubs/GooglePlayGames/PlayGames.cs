@@ -50,11 +50,8 @@ namespace GooglePlayGames
 
         public ISavedGameClient SavedGame { get; } = new SavedGameFolder();
 
-        public bool IsAuthenticated { get; private set; }
-
         public void Authenticate(Action<bool> completed)
         {
-            IsAuthenticated = true;
             completed(true);
         }
 

@@ -10,11 +10,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        internal Texture2D texture;
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture };
+            return new Sprite();
         }
     }
 

@@ -133,8 +133,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static RaycastHit2D GetRayIntersection(Ray ray) { return GetRayIntersection(ray, float.PositiveInfinity); }
-
         // The first (creation order) enabled BoxCollider2D on an active object whose box holds the ray's x,y.
         public static RaycastHit2D GetRayIntersection(Ray ray, float distance)
         {
@@ -154,11 +152,9 @@ namespace UnityEngine
         }
     }
 
-    // Audio is not played: what would be heard is recorded in Player.AudioPlayed.
+    // Audio is not played.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
-        public void Play() { if (clip != null) Player.AudioPlayed.Add(clip.name); }
-        public void PlayOneShot(AudioClip clip) { if (clip != null) Player.AudioPlayed.Add(clip.name); }
+        public void PlayOneShot(AudioClip clip) { }
     }
 }

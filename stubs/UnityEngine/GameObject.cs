@@ -14,8 +14,6 @@ namespace UnityEngine
         internal bool live;     // active in hierarchy as far as messages went (OnEnable/OnDisable sent)
         readonly Transform transformValue;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;

@@ -15,7 +15,6 @@ namespace UnityStandIn
         public static string SceneName { get; set; } = "main";
         public static List<string> GuiBoxes { get; } = new List<string>();
         public static List<(string message, string stackTrace, LogType type)> Log { get; } = new List<(string message, string stackTrace, LogType type)>();
-        public static List<string> AudioPlayed { get; } = new List<string>();
         public static List<string> OpenedUrls { get; } = new List<string>();
 
         public static IEnumerable<GameObject> AllObjects { get { return Engine.objects.Where(g => !g.destroyed).ToList(); } }
@@ -33,7 +32,6 @@ namespace UnityStandIn
             Engine.Reset();
             GuiBoxes.Clear();
             Log.Clear();
-            AudioPlayed.Clear();
             OpenedUrls.Clear();
             Engine.LoadSceneNow();
         }
