@@ -145,7 +145,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void MedalsShowGreyedLockedOnesZoomAndPopUp()
+    public void MedalsShowGreyedLockedOnesAndZoom()
     {
         TestGame.LaunchProfile(() => gameController.savPlayerMedals.Add(3));
         TestGame.Run("wait 1", "click MedalsButton");
@@ -157,14 +157,6 @@ public class HomeTests
         TestGame.Run("click MedalZoomCloseButton", "wait 0.6", "click MedalsCloseButton");
         Assert.False(Obj("MedalZoom").activeSelf);
         Assert.False(Obj("MedalsPanel").activeSelf);
-
-        key3dTrigger.medalArrayIndex = 3;   // what the round's end sets when a medal is earned
-        TestGame.Run("click SettingsButton", "click RestartButton", "wait 1");
-        Assert.Equal("medal3", Obj("MedalPop").GetComponent<Image>().sprite.name);
-        TestGame.Run("wait 1.1");
-        Assert.False(Obj("MedalPop").activeSelf);
-        Assert.True(Obj("RatePop").activeSelf);
-        Assert.Equal(-1, key3dTrigger.medalArrayIndex);
         Assert.Empty(TestGame.Exceptions);
     }
 

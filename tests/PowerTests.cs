@@ -134,24 +134,6 @@ public class PowerTests
         Assert.Empty(TestGame.Exceptions);
     }
 
-    [Fact]
-    public void ATalentBoughtInTheSkillTreeIsUsedFromTheBarForAPowerCell()
-    {
-        Profile("", () => gameController.savPowerShard["current"] = 1);
-        TestGame.Run("wait 3", "click SkillTreeButton", "wait 1", "click extraintellect1", "click ActivateTalentButton",
-            "click IconZoomCloseButton", "click SkillCloseButton", "wait 2");
-        Play();
-        Assert.Contains("power bar: PowerSlot0 extraintellect, PowerSlot1 lock,", TestGame.Run("show"));
-
-        Assert.Contains("PowerDescription: |Extra Move|", TestGame.Run("tap PowerSlot0", "show"));
-        string shown = TestGame.Run("tap emptyTile1", "wait 2", "show");
-
-        Assert.Contains("PowerCellCount: 9\n", shown);
-        Assert.Equal(14, gameController.totalMoves);
-        Assert.Equal(9, gameController.savPlayerInventory["battery"]);
-        Assert.Empty(TestGame.Exceptions);
-    }
-
     [Theory]
     [InlineData("longswap", 12)]          // put on the slot, then used on the letter touched
     [InlineData("extratile", 13)]
@@ -185,7 +167,8 @@ public class PowerTests
         Play();
         if (owned == "powerfree") TestGame.Run("hold " + At(Slot(0)) + " 0.6", "wait 2");
 
-        TestGame.Run("tap PowerSlot0", "tap emptyTile1", "wait 2");
+        Assert.Contains("PowerDescription: |Extra Move|", TestGame.Run("tap PowerSlot0", "show"));
+        TestGame.Run("tap emptyTile1", "wait 2");
 
         Assert.Equal(14, gameController.totalMoves);
         Assert.Equal(cellsLeft, gameController.savPlayerInventory["battery"]);
@@ -200,7 +183,9 @@ public class PowerTests
         Profile(talents);
         Play();
         Text message = Gc.lockPopUpMessage.GetComponent<Text>();
-        foreach (GameObject slot in Gc.powerBagLocks.Where(s => s.GetComponent<Image>().sprite.name == "lock"))
+        var locked = Gc.powerBagLocks.Where(s => s.GetComponent<Image>().sprite.name == "lock").ToList();
+        Assert.NotEmpty(locked);
+        foreach (GameObject slot in locked)
         {
             message.text = "";
             TestGame.Run("tap " + slot.name);
