@@ -588,7 +588,9 @@ public class HomeTimeAnim : MonoBehaviour {
 
 		bool reliable = true;
 
-		if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs (tempdata);
+		if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			UnityIOSBridge.SentMultiplayerMessageToIOs (tempdata);
+		}
 		PlayGamesPlatform.Instance.RealTime.SendMessage (reliable, gameController.opponentW, tempdata);
 
 	}

@@ -731,7 +731,10 @@ public class gameController : MonoBehaviour
         {
             byte[] byteMessage = serializeAsVectro2Class();
             bool reliable = true;
-            if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(byteMessage);
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                UnityIOSBridge.SentMultiplayerMessageToIOs(byteMessage);
+            }
             GooglePlayGames.PlayGamesPlatform.Instance.RealTime.
             SendMessage(reliable, opponentW, byteMessage);
             opponentProgress.SetActive(true);
@@ -783,7 +786,10 @@ public class gameController : MonoBehaviour
         setPos();
         LetterTileInstantiation();
         EmptyTileInstantiation();
-        if (savPlayerStats["level"] >= 20) StartCoroutine(CalculateMinimumMOves());
+        if (savPlayerStats["level"] >= 20)
+        {
+            StartCoroutine(CalculateMinimumMOves());
+        }
     }
 
     void ReshuffleIfFinalPosIsSolved()
@@ -1793,7 +1799,10 @@ public class gameController : MonoBehaviour
                 opponetWon.GetComponentInChildren<Text>().text = (opponetName.GetComponent<Text>().text) + " Won The Game!";
                 FirebaseAnalytics.LogEvent("Multiplayer_game_Lost_" + savPlayerStats["level"].ToString());
                 nextButton.SetActive(true);
-                if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.LeaveIosMultiplayer();
+                if (Application.platform == RuntimePlatform.IPhonePlayer)
+                {
+                    UnityIOSBridge.LeaveIosMultiplayer();
+                }
                 GooglePlayGames.PlayGamesPlatform.Instance.RealTime.LeaveRoom();
             }
             else if (conitunegamewatchad != null)
@@ -1967,7 +1976,10 @@ public class gameController : MonoBehaviour
         {
             byte[] progressByte = progressByteList.ToArray();
             bool reliable = true;
-            if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(progressByte);
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                UnityIOSBridge.SentMultiplayerMessageToIOs(progressByte);
+            }
             GooglePlayGames.PlayGamesPlatform.Instance.RealTime.SendMessage(reliable, opponentW, progressByte);
         }
         //when the level is passe
@@ -1999,7 +2011,10 @@ public class gameController : MonoBehaviour
                 progressByte[0] = (byte)'O';
 
                 bool reliable = true;
-                if (Application.platform == RuntimePlatform.IPhonePlayer) UnityIOSBridge.SentMultiplayerMessageToIOs(progressByte);
+                if (Application.platform == RuntimePlatform.IPhonePlayer)
+                {
+                    UnityIOSBridge.SentMultiplayerMessageToIOs(progressByte);
+                }
                 GooglePlayGames.PlayGamesPlatform.Instance.RealTime.SendMessage(reliable, opponentW, progressByte);
             }
             if (savSkilltree["morecoins"] > 0)
@@ -2230,7 +2245,10 @@ public class gameController : MonoBehaviour
             savPlayerStats["hearts"] = 3;
             timeToNextHrt = "FULL";
         }
-        if (savPlayerStats["hearts"] > heartsBefore && savPlayerStats["hearts"] < 3) savPlayerHeartTimer = lastTime.AddMinutes(30 * (savPlayerStats["hearts"] - heartsBefore)).ToString("yyyyMMddHHmm");
+        if (savPlayerStats["hearts"] > heartsBefore && savPlayerStats["hearts"] < 3)
+        {
+            savPlayerHeartTimer = lastTime.AddMinutes(30 * (savPlayerStats["hearts"] - heartsBefore)).ToString("yyyyMMddHHmm");
+        }
         if (timeToNextHrt.Length == 2)
         {
             timeToNextHrt = "0:" + timeToNextHrt;
