@@ -523,8 +523,8 @@ public static class SceneBuilder
         skills = panel.AddComponent<skillTreeScript>();
         hta.skillPanel = gc.skillUI = panel;
         skills.shardCount = Label("ShardCount", panel);
-        // One row per talent; icon i is level i, named "<talent><i>", tagged with the talent.
-        GameObject[] Row(string tag) => Enumerable.Range(0, 7).Select(i =>
+        // One row per talent; icon i is level i (0 to 5, the highest), named "<talent><i>", tagged with the talent.
+        GameObject[] Row(string tag) => Enumerable.Range(0, 6).Select(i =>
         {
             GameObject icon = Go(tag + i, panel, false);
             icon.tag = tag;

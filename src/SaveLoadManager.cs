@@ -41,7 +41,8 @@ public static class saveLoadManager {
             BinaryFormatter bFormatter = new BinaryFormatter();
             // Limits deserialization to the types SaveDataBinder allows. Anything else throws.
             bFormatter.Binder = new SaveDataBinder();
-            FileStream file = new FileStream(Application.persistentDataPath + "/binary.wm", FileMode.Open);
+            // Closed also when Deserialize throws on a damaged file.
+            using FileStream file = new FileStream(Application.persistentDataPath + "/binary.wm", FileMode.Open);
             playerData loadedPlayer = bFormatter.Deserialize(file) as playerData;
             file.Close();
             return loadedPlayer;
@@ -72,7 +73,7 @@ public static class saveLoadManager {
 
             BinaryFormatter bFormatter = new BinaryFormatter();
             bFormatter.Binder = new SaveDataBinder();
-            FileStream file = new FileStream(Application.persistentDataPath + "/wordpuzzle.sd", FileMode.Open);
+            using FileStream file = new FileStream(Application.persistentDataPath + "/wordpuzzle.sd", FileMode.Open);
             WordDictData loadedDict = bFormatter.Deserialize(file) as WordDictData;
             file.Close();
             return loadedDict;
@@ -186,7 +187,8 @@ public static class saveLoadManager {
 
 
 /// <summary>
-/// Allows only primitives, string, DateTime, TimeSpan, the two save classes, arrays of these, and
+/// Allows only primitives, string, DateTime, TimeSpan, the two save classes, the three multiplayer
+/// message classes, arrays of these, and
 /// System.Collections.Generic types from the core library whose type arguments pass the same check.
 /// Example: Dictionary&lt;int, Dictionary&lt;string,int&gt;&gt; passes by checking int, then
 /// Dictionary&lt;string,int&gt;, then string and int.
@@ -214,7 +216,8 @@ sealed class SaveDataBinder : SerializationBinder {
         }
 
         if (type.IsPrimitive || type == typeof(string) || type == typeof(System.DateTime) || type == typeof(System.TimeSpan)
-            || type == typeof(playerData) || type == typeof(WordDictData))
+            || type == typeof(playerData) || type == typeof(WordDictData)
+            || type == typeof(serializableVector2Class) || type == typeof(serializableProfileCalss) || type == typeof(serializableProfileNoFbClass))
         {
             return true;
         }

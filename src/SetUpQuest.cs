@@ -221,7 +221,6 @@ public class SetUpQuest : MonoBehaviour
                 questLock[i].SetActive(false);
                 questDoneTickMark[i].SetActive(true);
                 questTargetnumber[i].SetActive(false);
-                StartCoroutine(FillProgressCircle());
                
                 IfRewardIsClaimed();
 
@@ -248,6 +247,8 @@ public class SetUpQuest : MonoBehaviour
            
            
         }
+        // Started once: a second run would read the first one's partial fill as its target.
+        StartCoroutine(FillProgressCircle());
     }
 
     void  MakeCurrentQuestDict()
@@ -332,6 +333,7 @@ public class SetUpQuest : MonoBehaviour
     {
         try
         {
+            q3FbLoginQuestClick.GetComponent<Button>().onClick.RemoveAllListeners();
             q3FbLoginQuestClick.GetComponent<Button>().onClick.AddListener(() => { delegateMethod(); });
         }
         catch
@@ -347,6 +349,7 @@ public class SetUpQuest : MonoBehaviour
     {
         try
         {
+            q3FbLoginQuestClick.GetComponent<Button>().onClick.RemoveAllListeners();
             q3FbLoginQuestClick.GetComponent<Button>().onClick.AddListener(() => {
                 if (!FB.IsLoggedIn)
                 {
@@ -396,8 +399,7 @@ public class SetUpQuest : MonoBehaviour
         //if quest is not in it above return value
         if (quest.Contains("Rate"))
         {
-            // Each call adds another listener, so redrawing the panel again stacks more click
-            // handlers.
+            // Each call replaces the listener added before, so a redrawn panel still runs it once.
             AddButtonAndDelegateToLasteQuestDifferent(buttonsManager.buttonsManagerScript.RateOnPlayStore);
             return 1;
         }
@@ -541,6 +543,11 @@ public class SetUpQuest : MonoBehaviour
             mask.SetActive(false);
             gameController.savVaultKeys["legendary"]++;
             gameController.savVaultKeys["total"]++;
+        }
+        else
+        {
+            // Nothing paid, as for a key reward while the vault is full: the quest stays unclaimed.
+            return;
         }
         // Only the finished quest whose reward was clicked is marked claimed.
         for (int i = 0; i < 3; i++)

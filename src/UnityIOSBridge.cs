@@ -192,8 +192,8 @@ public class UnityIOSBridge : MonoBehaviour
 		if(Application.platform != RuntimePlatform.OSXEditor)
 		{
 			_GetMultiplayerMessageFromUnity(intPtr,saveData.Length);
-			Marshal.FreeHGlobal(intPtr);
 		}
+		Marshal.FreeHGlobal(intPtr);
 
 		Debug.Log("Multiplayer Message send to iOS");
 	}
@@ -252,8 +252,8 @@ public class UnityIOSBridge : MonoBehaviour
 		if(Application.platform != RuntimePlatform.OSXEditor)
 		{
 			_GetByteArrayFromUnity(intPtr,saveData.Length);
-			Marshal.FreeHGlobal(intPtr);
 		}
+		Marshal.FreeHGlobal(intPtr);
 
 		Debug.Log("Byte Array sent to iOS");
 	}

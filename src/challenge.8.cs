@@ -125,7 +125,7 @@ private string Word17Dictionary(string selWord) {
         {"ENCEPHALOMYELITIS", "Inflammation Of The Brain And Spinal Cord"},
         {"LEUKOENCEPHALITIS", "Inflammation Of The White Matter Of The Brain"},
         {"TRACHEOBRONCHITIS", "Common Respiratory Infection Characterized By Inflammation Of The Trachea And The Bronchi"},
-        {"TRISKAIDEKAPHOBIA", "A Morbid Fear Of The Numbe"},
+        {"TRISKAIDEKAPHOBIA", "A Morbid Fear Of The Number 13"},
         {"COMPREHENSIVENESS", "Completeness Over A Broad Scope"},
         {"MINERALOCORTICOID", "Hormone That Is One Of The Steroids Of The Adrenal Cortex That Influences The Metabolism Of Sodium And Potassium"},
         {"TRICHLOROETHYLENE", "A Heavy Colorless Highly Toxic Liquid Used As A Solvent To Clean Electronic Components And For Dry Cleaning And As A Fumigant"},

@@ -347,8 +347,9 @@ public class gameController : MonoBehaviour
                     int cloudLevel = cloudData.playerStats["level"];
                     int cloudXp = cloudData.playerStats["xp"];
 
-                    int localLevel = loadedData.playerStats["level"];
-                    int localXp = loadedData.playerStats["xp"];
+                    // The profile in play: a scene started before the cloud answered loaded none.
+                    int localLevel = savPlayerStats["level"];
+                    int localXp = savPlayerStats["xp"];
                     if (cloudLevel > localLevel)
                     {
                         loadLocalData = false;
@@ -427,7 +428,7 @@ public class gameController : MonoBehaviour
         savFitueValues = loadedData.fitueValues;
 
         savTimeStartedPlaying = loadedData.timeStartedPlaying;
-        savTotalTimePlayed = savTimeStartedPlaying.Subtract(System.DateTime.Now);
+        savTotalTimePlayed = System.DateTime.Now.Subtract(savTimeStartedPlaying);
         savHasRated = loadedData.hasRated;
         savPurchaseDict = loadedData.purchaseDict;
         savPlayerHeartTimer = loadedData.playerHeartTimer;
@@ -861,6 +862,10 @@ public class gameController : MonoBehaviour
         else if (savPlayerStats["level"] < 20)
         {
             xpPowerTilePos = new Vector2(1, 0);
+        }
+        else if (takeIndex == 8)
+        {
+            xpPowerTilePos = boardPositionsOri[takeIndex];//the last free cell of the 3*3 board
         }
         else
         {
@@ -2320,9 +2325,9 @@ public class gameController : MonoBehaviour
                     allTransforms[1].gameObject.name = chosenPower.name;
                     allTransforms[2].gameObject.SetActive(true);
                 }
+                reactivateEmpty += 1;
             }
         }
-        reactivateEmpty += 1;
     }
     string shuffledPowerItem(int noneFraction, int powerFraction)
     {
@@ -2547,6 +2552,8 @@ public class gameController : MonoBehaviour
     public static serializableVector2Class deSerializeVector2(byte[] source)
     {
         var bf = new BinaryFormatter();
+        // An opponent's message may hold only the message classes and the plain types they use.
+        bf.Binder = new SaveDataBinder();
         var ms = new MemoryStream();
         ms.Write(source, 0, source.Length);
         ms.Seek(0, SeekOrigin.Begin);
@@ -2558,6 +2565,7 @@ public class gameController : MonoBehaviour
     public static serializableProfileCalss DeserializeProfile(byte[] source)
     {
         var bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
         var ms = new MemoryStream();
         ms.Write(source, 0, source.Length);
         ms.Seek(0, SeekOrigin.Begin);
@@ -2568,6 +2576,7 @@ public class gameController : MonoBehaviour
     public static serializableProfileNoFbClass DeserializeNoFbProfile(byte[] source)
     {
         var bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
         var ms = new MemoryStream();
         ms.Write(source, 0, source.Length);
         ms.Seek(0, SeekOrigin.Begin);

@@ -19,6 +19,7 @@ public class pwrBarScript : MonoBehaviour {
 	public GameObject powerDescription;
 	public GameObject _homeprofile;
 	public GameObject adPopObj;
+	private Coroutine descriptionFade;
 
 	void Update(){
 		// While a power is active, the bar colliders stay off so no second power can be selected.
@@ -168,10 +169,12 @@ public class pwrBarScript : MonoBehaviour {
 
 		if (powerSummary.ContainsKey (powerName)) {
             FtueScript.Instance.FtuePowerBarHandAnimation();
-            // Stops every coroutine on this component, including a pending setAnimInt reset, so
-            // only one description fade runs.
-            StopAllCoroutines ();
-			StartCoroutine(gameController.homeTimeAnimScript.fadeText (powerDescription, powerSummary [powerName]));
+            // Stops only the earlier description fade, so one runs and a pending setAnimInt reset
+            // still puts the lock animators back.
+            if (descriptionFade != null) {
+                StopCoroutine (descriptionFade);
+            }
+			descriptionFade = StartCoroutine(gameController.homeTimeAnimScript.fadeText (powerDescription, powerSummary [powerName]));
 			touchedTile = null;
 
 		}

@@ -25,6 +25,7 @@ public class showAddPop : MonoBehaviour
     public GameObject _gamecontroller;
     private gameController gamescript;
     private bool hasAdRewardAdded;
+    private Coroutine adPopFade;
     public GameObject _wordbag;
     public GameObject[] topBtmUis;
     public GameObject _homeSocial;
@@ -60,7 +61,12 @@ public class showAddPop : MonoBehaviour
         }
         PlayAudio.Instance.playAudioInstance(20);
         StartCoroutine(gameController.gameControllerScript.ShowHelpingHandWhenOutOfPower());
-        StartCoroutine(fadeAdpop());
+        // A new tap restarts the 3.5 s pop-up instead of leaving the earlier timer to hide it.
+        if (adPopFade != null)
+        {
+            StopCoroutine(adPopFade);
+        }
+        adPopFade = StartCoroutine(fadeAdpop());
 
     }
 

@@ -172,56 +172,66 @@ public class skillTreeScript : MonoBehaviour
 
   /// <summary>
   /// The activate button is shown only when enough shards are saved and the tapped icon is the next
-  /// level of its power. Each lookup indexes at savSkilltree[tag]+1 on every array, so a maxed
-  /// power or a shorter array can throw here.
+  /// level of its power. Each lookup indexes at savSkilltree[tag]+1, and only on an array that long,
+  /// so a maxed power shows no button.
   /// </summary>
   public void onIconClick(Button icon)
   {
+    activateTalent.SetActive(false);
+    activateTalent.GetComponent<Button>().enabled = true;
+    activateTalent.GetComponentInChildren<Text>(true).text = "Activate";
+    int next = gameController.savSkilltree[icon.tag] + 1;
     //if the current avail powershard more than required powershard, display ATB
     if (gameController.savPowerShard["current"] >= gameController.savPowerShard["required"])
     {
       FtueScript.Instance.AnimSkillTreeFtue();
       //check which one clicked
-      if (icon.name == _longswap[gameController.savSkilltree[icon.tag] + 1].name)
+      if (next < _longswap.Length && icon.name == _longswap[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _extraintellect[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _extraintellect.Length && icon.name == _extraintellect[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _advantage[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _advantage.Length && icon.name == _advantage[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _switch[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _switch.Length && icon.name == _switch[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _unravel[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _unravel.Length && icon.name == _unravel[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _extratile[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _extratile.Length && icon.name == _extratile[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _freemove[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _freemove.Length && icon.name == _freemove[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _powerswap[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _powerswap.Length && icon.name == _powerswap[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _morecoins[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _morecoins.Length && icon.name == _morecoins[next].name)
       {
         activateTalent.SetActive(true);
       }
-      else if (icon.name == _exchangepower[gameController.savSkilltree[icon.tag] + 1].name)
+      else if (next < _exchangepower.Length && icon.name == _exchangepower[next].name)
       {
         activateTalent.SetActive(true);
       }
+    }
+
+    // The resting place is read only while the panel is hidden, as a tween in progress has moved it.
+    if (!iconZoom.activeSelf)
+    {
+      lastZoomPos = iconZoom.transform.position;
     }
 
     //make zoom icon UI element visiable
@@ -235,10 +245,9 @@ public class skillTreeScript : MonoBehaviour
     lastClickedIcon = icon;
 
     //get the zoom icon's target position
-    Vector3 target = iconZoom.transform.position;
-    // This is stored so the close animation can put the zoom panel back at its resting place after
-    // the closing tween moves it.
-    lastZoomPos = iconZoom.transform.position;
+    // lastZoomPos is kept so the close animation can put the zoom panel back at its resting place
+    // after the closing tween moves it.
+    Vector3 target = lastZoomPos;
 
     //get icon's scale
     Vector3 scaleStart = icon.transform.localScale;
@@ -261,6 +270,8 @@ public class skillTreeScript : MonoBehaviour
   {
     //set button's enabled false
     zoomclose.enabled = false;
+    // Hidden first, so no activation can be tapped while the panel closes and lastClickedIcon is null.
+    activateTalent.SetActive(false);
 
     //get the icon's position
     Vector3 start = lastClickedIcon.transform.position;
@@ -273,8 +284,6 @@ public class skillTreeScript : MonoBehaviour
     Vector3 scaleTarget = new Vector3(2f, 2f, 1f);
 
     StartCoroutine(MoveZoomIconToPosition(zoomclose, target, start, scaleTarget, scaleStart, 1));
-    // This is cleared before the coroutine finishes, so an activation tapped while closing would
-    // find no icon.
     lastClickedIcon = null;
 
   }

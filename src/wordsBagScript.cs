@@ -164,11 +164,10 @@ public class wordsBagScript : MonoBehaviour {
 
     public void OnPickAnotherTriviaClick()
     {
-
+        // Earlier listeners go first, so repeated calls still make one click run one handler.
+        pickAnotherTriviaBUtton.GetComponent<Button>().onClick.RemoveAllListeners();
         if (FB.IsLoggedIn)
         {
-            // Each call adds another listener without removing earlier ones, so repeated calls
-            // make one click run the handler several times.
             pickAnotherTriviaBUtton.GetComponent<Button>().onClick.AddListener(delegate { PickAnotherTriviaDeleGate(); });
             botombarCreditText.GetComponent<Text>().text = "2";
         }

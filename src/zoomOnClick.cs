@@ -15,11 +15,16 @@ public class zoomOnClick : MonoBehaviour
 
     public void onMedalClick(Button medal)
     {
+        // The zoom image's home spot is read only while it is hidden, as a tween in progress has
+        // moved it.
+        if (!medalZoom.activeSelf)
+        {
+            lastZoomPos = medalZoom.transform.position;
+        }
         medalZoom.SetActive(true);
         Vector3 lastMedalPos = medal.transform.position;
         lastClickedMedal = medal;
-        Vector3 zoomPos = medalZoom.transform.position;
-        lastZoomPos = zoomPos;
+        Vector3 zoomPos = lastZoomPos;
         Vector3 medalScale = medal.transform.localScale;
         // The zoomed medal is drawn at twice its size in x and y, with z left at 1.
         Vector3 scaleZoomMedal = new Vector3(2f, 2f, 1f);

@@ -145,6 +145,31 @@ public class HomeTests
     }
 
     [Fact]
+    public void TalentsAreActivatedOneAfterAnotherEachOnlyAtItsNextLevel()
+    {
+        TestGame.LaunchProfile(() =>
+        {
+            gameController.savSkilltree["longswap"] = 5;   // the highest level
+            gameController.savPowerShard["current"] = 10;
+        });
+        TestGame.Run("wait 1", "click SkillTreeButton", "click longswap5");
+        Assert.True(Obj("IconZoom").activeSelf);
+        Assert.False(Obj("ActivateTalentButton").activeSelf);
+
+        TestGame.Run("click IconZoomCloseButton", "wait 0.6", "click switch1", "click ActivateTalentButton", "wait 0.6",
+            "click IconZoomCloseButton", "wait 0.6", "click unravel1");
+        Assert.Equal("Activate", TestGame.Text("ActivateTalentText"));
+        TestGame.Run("click ActivateTalentButton", "wait 0.6");
+        Assert.Equal(1, gameController.savSkilltree["switch"]);
+        Assert.Equal(1, gameController.savSkilltree["unravel"]);
+
+        TestGame.Run("click extratile1", "click longswap3");   // a level already owned buys nothing
+        Assert.False(Obj("ActivateTalentButton").activeSelf);
+        Assert.Equal(5, gameController.savSkilltree["longswap"]);
+        Assert.Empty(TestGame.Exceptions);
+    }
+
+    [Fact]
     public void MedalsShowGreyedLockedOnesAndZoom()
     {
         TestGame.LaunchProfile(() => gameController.savPlayerMedals.Add(3));
@@ -152,10 +177,14 @@ public class HomeTests
         Assert.False(Obj("NoMedalsYet").activeSelf);
         Assert.False(Obj("Medal1").GetComponent<Button>().enabled);
         Assert.Equal(0.5f, Obj("Medal1").GetComponent<Image>().color.a);
-        TestGame.Run("click Medal3", "wait 0.6");
+        Vector3 home = Obj("MedalZoom").transform.position;
+        Obj("Medal3").transform.localPosition = new Vector3(4, 0, 0);
+        TestGame.Run("click Medal3", "wait 0.2", "click Medal3", "wait 0.6");   // a second click while it zooms
         Assert.Equal("medal3", Obj("MedalZoom").GetComponent<Image>().sprite.name);
+        Assert.Equal(home, Obj("MedalZoom").transform.position);
         TestGame.Run("click MedalZoomCloseButton", "wait 0.6", "click MedalsCloseButton");
         Assert.False(Obj("MedalZoom").activeSelf);
+        Assert.Equal(home, Obj("MedalZoom").transform.position);
         Assert.False(Obj("MedalsPanel").activeSelf);
         Assert.Empty(TestGame.Exceptions);
     }

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using Firebase.Analytics;
@@ -119,6 +120,17 @@ public class PlayGamesTests
         Assert.Empty(TestGame.Exceptions);
     }
 
+    // An opponent's message holding any other type than the game's message classes is refused unread.
+    [Fact]
+    public void Match_AMessageOfAnotherTypeIsRefused()
+    {
+        byte[] other = Serialize(new Version(1, 0));
+
+        Assert.Throws<SerializationException>(() => gameController.deSerializeVector2(other));
+        Assert.Throws<SerializationException>(() => gameController.DeserializeProfile(other));
+        Assert.Throws<SerializationException>(() => gameController.DeserializeNoFbProfile(other));
+    }
+
     // Below level 3 the button does nothing; with no opponent the match fails after a minute and
     // the home screen comes back, with the credits kept and no ticket left behind.
     [Fact]
@@ -161,6 +173,26 @@ public class PlayGamesTests
         Assert.Equal(7, gameController.savPlayerStats["level"]);
         Assert.Equal("7", TestGame.Text("Level"));
         Assert.Equal(7, saveLoadManager.LoadPLayer().playerStats["level"]);
+        Assert.Empty(TestGame.Exceptions);
+    }
+
+    // The cloud's answer can come after the scene has restarted, when the new scene loaded no profile
+    // of its own: it is merged all the same.
+    [Fact]
+    public void CloudSave_ACopyArrivingAfterARestartIsMerged()
+    {
+        Launch(7);
+        saveLoadManager.saveCloudPlayer();
+        byte[] cloudCopy = File.ReadAllBytes(Path.Combine(Environment.GetEnvironmentVariable("PLAYGAMES_CLOUD_PATH"), "wordpuzzle"));
+
+        TestGame.Launch();
+        saveLoadManager.hasCloudDataLoaded = false;   // the sign-in has not answered yet
+        TestGame.Run("wait 1", "click SettingsButton", "click RestartButton", "wait 1");
+        saveLoadManager.ProcessCloudData(cloudCopy);
+        TestGame.Run("wait 2");
+
+        Assert.Equal(7, gameController.savPlayerStats["level"]);
+        Assert.Equal("7", TestGame.Text("Level"));
         Assert.Empty(TestGame.Exceptions);
     }
 }

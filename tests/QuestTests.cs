@@ -59,9 +59,10 @@ public class QuestTests
     public void RatingTheGameCountsItsQuestAndPaysItsCredits()
     {
         LevelTwoWithQuests(("Solve 3 Words In A Row ", 0, "5 Powercells"), ("Win 3 Games Without Using Power", 0, "Rare key"), (null, 0, null));
-        TestGame.Run("wait 1", "click QuestButton", "wait 1", "click Quest3Button", "click QuestButton", "click QuestDone2");
+        // The panel opened twice: its rate quest still runs once for one touch.
+        TestGame.Run("wait 1", "click QuestButton", "wait 1", "click QuestButton", "wait 1", "click Quest3Button", "click QuestButton", "click QuestDone2");
 
-        Assert.Contains("market://details?id=com.example.wordgame", Player.OpenedUrls);
+        Assert.Equal(new[] { "market://details?id=com.example.wordgame" }, Player.OpenedUrls);
         Assert.True(gameController.savHasRated);
         Assert.Equal(1, gameController.savFitueValues["hasRated"]);
         Assert.Equal(0, gameController.savCurrentQuestData[2]["Touch To Rate the game!"]);
