@@ -87,7 +87,7 @@ public static class Commands
         Frames(n + 2);
     }
 
-    // Touch and lift on an object; a button on it is clicked in the frame the touch ends (scene-spec §4c).
+    // Touch and lift on an object; a button on it is clicked in the frame the touch ends.
     static void Tap(string name, TextWriter output)
     {
         GameObject go = Player.FindActive(name);

@@ -1,5 +1,4 @@
 // The host: builds the game's scene in code, as the Unity scene would (blank placeholder art).
-// What each script expects is in shared/notes/scene-spec.md; section numbers below refer to it.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -8,7 +7,7 @@ using UnityEngine.UI;
 
 public static class SceneBuilder
 {
-    // The power keys, in the prefab order gameController indexes (§1.1a), and the vault key tiers (§1.2).
+    // The power keys, in the prefab order gameController indexes, and the vault key tiers.
     static readonly string[] Powers = { "longswap", "unravel", "switch", "extraintellect", "extratile", "powerfree", "powerswap", "powerexchange" };
     static readonly string[] KeyTiers = { "common", "rare", "epic", "legendary", "master", "skeleton" };
     const string Letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZ'";
@@ -33,7 +32,7 @@ public static class SceneBuilder
     {
         GameObject prefabs = Go("Prefabs", null, false);   // never active, so prefabs never run
 
-        // Script objects, in the order §2.3 needs: the singletons before donotDestroy's Awake
+        // Script objects, in this order: the singletons before donotDestroy's Awake
         // (which loads the profile), gameController before donotDestroy (its Start needs
         // gameController.Start done).
         Go("FtueScript").AddComponent<FtueScript>();
@@ -108,7 +107,7 @@ public static class SceneBuilder
         rud._gameController = gcGo;
     }
 
-    // ---------------------------------------------------------------- prefabs (§1.1a)
+    // ---------------------------------------------------------------- prefabs
 
     static void BuildPrefabs(GameObject prefabs)
     {
@@ -161,7 +160,7 @@ public static class SceneBuilder
         gc.unlockedPuwerEmptySprite = Spr("battery");
     }
 
-    // ---------------------------------------------------------------- camera, board, power bar (§4)
+    // ---------------------------------------------------------------- camera, board, power bar
 
     // Everything touched on screen hangs under the camera, which the game keeps moving in x;
     // the rig puts the camera at z=-10 and the touchable things at z=0.
@@ -211,7 +210,7 @@ public static class SceneBuilder
         rud.mainExperience = gc.experience;
         rud.powerbarLockTexts = new GameObject[0];
         gc.homeGemCount = Label("Gems", top);
-        GameObject cell = Img("PowerCell", top);    // outside the power bar (§2.4)
+        GameObject cell = Img("PowerCell", top);    // outside the power bar
         Label("PowerCellCount", cell);
         Go("Halo", cell, false);                    // child 1
         gc.powercell = cell;
@@ -241,14 +240,14 @@ public static class SceneBuilder
         gc.noofMoves = rud.movesText = wbs.NoOfMoves = Label("MovesLeft", movesBall);
         gc.movesText = gc.noofMoves.GetComponent<Text>();
         gc.moveNumBall = hta._movenoball = movesBall;
-        // The power-cell buy button of the no-power pop-up: outside the pop-up (§1.7).
+        // The power-cell buy button of the no-power pop-up: outside the pop-up.
         sap.adPopBuy = Btn("AdPopBuyButton", inGame, () => sap.onAdpopBuyClick("ingame"));
         Label("AdPopBuyText", sap.adPopBuy, "Buy Power Cells");
         hta._topui2 = inGame;
         hta.topBtmUis = sap.topBtmUis = new[] { inGame, hta.bottomPowerBar };
     }
 
-    // ---------------------------------------------------------------- home screen (§1.2)
+    // ---------------------------------------------------------------- home screen
 
     static void BuildHome()
     {
@@ -322,7 +321,7 @@ public static class SceneBuilder
         gc.highestScore = Go("HighestScore", canvas);
     }
 
-    // ---------------------------------------------------------------- the clue (word bag, §1.4, §1.10)
+    // ---------------------------------------------------------------- the clue (word bag)
 
     static void BuildWordBag(GameObject wordBag)
     {
@@ -348,7 +347,7 @@ public static class SceneBuilder
         gc.opponetName = wbs.opponentProfile[1];
     }
 
-    // ---------------------------------------------------------------- in-game pop-ups (§1.1)
+    // ---------------------------------------------------------------- in-game pop-ups
 
     static void BuildBoardUi()
     {
@@ -391,7 +390,7 @@ public static class SceneBuilder
         Label("OpponentWonText", gc.opponetWon);
     }
 
-    // ---------------------------------------------------------------- store (§3 HomeTimeAnim)
+    // ---------------------------------------------------------------- store
 
     static void BuildStore()
     {
@@ -446,7 +445,7 @@ public static class SceneBuilder
         Btn("GemShopCloseButton", shop, hta.OnGemShopClose);
     }
 
-    // ---------------------------------------------------------------- key vault (§1.2, §1.6, §4d)
+    // ---------------------------------------------------------------- key vault
 
     static void BuildVault(GameObject cam)
     {
@@ -515,7 +514,7 @@ public static class SceneBuilder
         vks.confirmationTxt = confirm;
     }
 
-    // ---------------------------------------------------------------- skill tree (§1.8)
+    // ---------------------------------------------------------------- skill tree
 
     static void BuildSkillTree()
     {
@@ -564,7 +563,7 @@ public static class SceneBuilder
         Btn("SkillRestartButton", panel, rgs.SkillTreeRestartGame);
     }
 
-    // ---------------------------------------------------------------- medals (§3 zoomOnClick)
+    // ---------------------------------------------------------------- medals
 
     static void BuildMedals()
     {
@@ -590,7 +589,7 @@ public static class SceneBuilder
         gc.medalpop.SetActive(false);
     }
 
-    // ---------------------------------------------------------------- quests (§1.9)
+    // ---------------------------------------------------------------- quests
 
     static void BuildQuests()
     {

@@ -1,4 +1,4 @@
-// Jobs 15 and 16: rewarded videos, interstitials and banners; the gem shop's in-app purchases.
+// Rewarded videos, interstitials and banners; the gem shop's in-app purchases.
 using System;
 using System.Linq;
 using GoogleMobileAds.Api;

@@ -1,4 +1,4 @@
-// Job 21: Facebook login and its quest, a friend invite and its quest, the profile photo and first
+// Facebook login and its quest, a friend invite and its quest, the profile photo and first
 // name (and the profile sent in a match), a received challenge played to a win.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Job 17: the first-time tutorials (FtueScript), each shown once, and the reward-key game.
+// The first-time tutorials (FtueScript), each shown once, and the reward-key game.
 using System.Linq;
 using UnityStandIn;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 9, 10, 11, 13 and 14: the home screen's store, key vault, skill tree, medals and panels.
+// The home screen's store, key vault, skill tree, medals and panels.
 using System;
 using System.Linq;
 using UnityEngine;

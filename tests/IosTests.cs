@@ -1,4 +1,4 @@
-// Job 22: iOS (UNITY_PLATFORM=IPhonePlayer): Game Center, iCloud and the native bridge (stubs/ios).
+// iOS (UNITY_PLATFORM=IPhonePlayer): Game Center, iCloud and the native bridge (stubs/ios).
 // The opponent of a Game Center match is played here through the room folder, as a second phone would.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs 23-25: the on-screen log, quality settings, screenshot, persistent objects and the public helpers.
+// The on-screen log, quality settings, screenshot, persistent objects and the public helpers.
 using System.IO;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// Issue 10: Google Play Games sign-in, leaderboard and achievements (job 18), multiplayer (job 19) and
-// cloud save (job 20). The opponent is played here through the room folder, as a second phone would.
+// Google Play Games sign-in, leaderboard and achievements, multiplayer and cloud save. The opponent is
+// played here through the room folder, as a second phone would.
 using System;
 using System.IO;
 using System.Linq;

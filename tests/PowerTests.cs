@@ -1,4 +1,4 @@
-// Jobs 6 and 7: powers held on a board slot, and powers used from the power bar.
+// Powers held on a board slot, and powers used from the power bar.
 using System;
 using System.Linq;
 using UnityEngine;

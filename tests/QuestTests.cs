@@ -1,4 +1,4 @@
-// Job 12: quests dealt from level 2, advanced by play, claimed for their rewards.
+// Quests dealt from level 2, advanced by play, claimed for their rewards.
 using System;
 using System.Collections.Generic;
 using UnityStandIn;

@@ -1,4 +1,4 @@
-// Jobs 2, 3, 4, 5 and 8: a single-player round, the word by level band, out of moves, hearts, second look and
+// A single-player round, the word by level band, out of moves, hearts, second look and
 // another clue; the minimum-moves search of levels 20 and up.
 using System;
 using System.Collections.Generic;

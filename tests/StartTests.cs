@@ -1,4 +1,4 @@
-// Job 1: the start, the saved profile and its integrity stamp.
+// The start, the saved profile and its integrity stamp.
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
