@@ -334,7 +334,7 @@ public class HomeTimeAnim : MonoBehaviour {
 
 	public void OnProfilePhotoTouch(){
 
-		if ((bool)FtueScript.Instance.hometimeFtue2ndTime) {
+		if (FtueScript.Instance.hometimeFtue2ndTime) {
 			Destroy (FtueScript.Instance.hometimeFtue2ndTime);
 		}
 
@@ -607,7 +607,7 @@ public class HomeTimeAnim : MonoBehaviour {
 			noMedalsYet.SetActive(true);
 		}
 
-		if ((bool)FtueScript.Instance.hometimeFtue2ndTime) {
+		if (FtueScript.Instance.hometimeFtue2ndTime) {
 			Destroy (FtueScript.Instance.hometimeFtue2ndTime);
 		}
 
@@ -861,7 +861,7 @@ public class HomeTimeAnim : MonoBehaviour {
 
 	public void shwLeaderBrd(){
 
-		if ((bool)FtueScript.Instance.hometimeFtue2ndTime) {
+		if (FtueScript.Instance.hometimeFtue2ndTime) {
 			Destroy (FtueScript.Instance.hometimeFtue2ndTime);
 		}
 
@@ -905,7 +905,7 @@ public class HomeTimeAnim : MonoBehaviour {
 
 		hasplayerOpenedSkillTree = true;
 
-		if ((bool)FtueScript.Instance.hometimeFtue2ndTime) {
+		if (FtueScript.Instance.hometimeFtue2ndTime) {
 			Destroy (FtueScript.Instance.hometimeFtue2ndTime);
 		}
 	}
@@ -1307,7 +1307,7 @@ public class HomeTimeAnim : MonoBehaviour {
 
 
 	public void OnGemShopIconClick(){
-		if ((bool)FtueScript.Instance.hometimeFtue2ndTime) {
+		if (FtueScript.Instance.hometimeFtue2ndTime) {
 			Destroy (FtueScript.Instance.hometimeFtue2ndTime);
 		}
 
@@ -1352,7 +1352,7 @@ public class HomeTimeAnim : MonoBehaviour {
 	public void onStoreIconClick(){
 
 		PlayAudio.Instance.playAudioInstance (18);
-		if ((bool)FtueScript.Instance.hometimeFtue2ndTime) {
+		if (FtueScript.Instance.hometimeFtue2ndTime) {
 			Destroy (FtueScript.Instance.hometimeFtue2ndTime);
 		}
 

@@ -233,7 +233,7 @@ public class SetUpQuest : MonoBehaviour
                 questLock[i].SetActive(false);
                 //we set up progress ring accordingly to show how close we are to finishing quest
                 //target number tells us present count
-                questProgressRing[i].GetComponent<Image>().fillAmount = 1f - ((((float)CurrentItemCount) / ((float)OriginalItemCount)));
+                questProgressRing[i].GetComponent<Image>().fillAmount = 1f - (float)CurrentItemCount / OriginalItemCount;
                 //original cont to compare
                 questTargetnumber[i].GetComponent<Text>().text = (OriginalItemCount - CurrentItemCount).ToString() +"|"+OriginalItemCount.ToString();
                 StartCoroutine(FillProgressCircle());

@@ -614,7 +614,7 @@ public class gameController : MonoBehaviour
     }
     IEnumerator FillPowerCell(GameObject obj)
     {
-        float targetFillAmt = Mathf.Clamp01(((float)savPlayerInventory["battery"]) / 10F);
+        float targetFillAmt = Mathf.Clamp01(savPlayerInventory["battery"] / 10F);
         float timetofill = 2;
         GameObject halow = obj.transform.GetChild(1).gameObject;
         halow.SetActive(true);
@@ -645,7 +645,7 @@ public class gameController : MonoBehaviour
 
     IEnumerator PlayerXpRingFill()
     {  
-        float targetFillAmt = ((float)savPlayerStats["xp"] / (float)expTarget);
+        float targetFillAmt = ((float)savPlayerStats["xp"] / expTarget);
         Image fillimg = playerXpRing.GetComponent<Image>();
 
         float currentFillAmt = 0;
@@ -2027,7 +2027,7 @@ public class gameController : MonoBehaviour
                 savWinStreakBonus += 1;
                 activateWinStreakBonus();
             }
-            float perMovesExpended = (float)totalMoves / (float)((int)(gameController.wordOri.Length * HomeTimeAnim.totalMovesFraction));
+            float perMovesExpended = (float)totalMoves / (int)(gameController.wordOri.Length * HomeTimeAnim.totalMovesFraction);
             if (perMovesExpended > 0.65)
             {
                 movesExpended.SetActive(true);

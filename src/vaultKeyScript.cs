@@ -406,7 +406,7 @@ public class vaultKeyScript : MonoBehaviour {
 		{
 			// On the last frame t can pass 1, but Mathf.Lerp clamps it, so the final text is
 			// endInt.
-			t += (Time.deltaTime * 1f)/timeToMove;
+			t += Time.deltaTime/timeToMove;
 			//Get on the transform of the child at index 1,which is a child of this card
 
 			textObj.transform.GetChild(1).gameObject.GetComponent<Text>().text = ((int)Mathf.Lerp(startInt,endInt,(t))).ToString();
