@@ -673,11 +673,9 @@ public class HomeTimeAnim : MonoBehaviour {
 		
 		GameObject keyHolder = GameObject.FindGameObjectWithTag ("keyholder");
 
-		List<Transform> children = new List<Transform> ();
-
 		//GetComponentsInChildren returns the parent's component too
 
-		children = keyHolder.GetComponentsInChildren<Transform> (true).Skip (1).ToList ();//skip cuz we put the root object too
+		List<Transform> children = keyHolder.GetComponentsInChildren<Transform> (true).Skip (1).ToList ();//skip cuz we put the root object too
 
 		// allKeys holds every descendant in hierarchy order, not only direct children, and
 		// inactive ones too because of the true argument.

@@ -8,8 +8,6 @@ using System.Collections.Generic;
 public class MyLog : MonoBehaviour {
 
 	string myLog;
-	string myStackTrace;
-	string newString;
 	List<string> myLogQueue = new List<string>();
 
 	GUIStyle logTextStyle = new GUIStyle();
@@ -29,10 +27,7 @@ public class MyLog : MonoBehaviour {
 
 	void HandleLog(string logString, string stackTrace, LogType type)
 	{
-		myLog = logString;
-		myStackTrace = stackTrace;
-		newString = "\n [" + type + "] : " + myLog + "\n" + myStackTrace;
-		myLogQueue.Add(newString);
+		myLogQueue.Add("\n [" + type + "] : " + logString + "\n" + stackTrace);
 
 		// Caps the queue at four entries: the fifth message drops the oldest.
 		if(myLogQueue.Count > 4) {

@@ -154,8 +154,7 @@ public static class saveLoadManager {
 
                 Debug.Log("loading cloud...");
 
-                playerData loadedPlayer = bFormatter.Deserialize(savtream) as playerData;
-                dataLoadedFromCloud = loadedPlayer;
+                dataLoadedFromCloud = bFormatter.Deserialize(savtream) as playerData;
                 savtream.Close();
 
                 hasCloudDataLoaded = true;//helps to block game data controller

@@ -384,15 +384,13 @@ public class SetUpQuest : MonoBehaviour
     /// </summary>
     int GetOriginalQuestItemCount(string quest)
     {
-        int itemCount = 0;
         foreach (var item in ConstructQuestDataDict())
         {
             foreach (var q in item.Value)
             {
                 if(q.Key == quest)
                 {
-                    itemCount += q.Value;
-                    return itemCount;
+                    return q.Value;
                 }
             }
         }
@@ -413,7 +411,7 @@ public class SetUpQuest : MonoBehaviour
             QuestInviteFriendDelegate();
             return 1;
         }
-        return itemCount;
+        return 0;
     }
 
     /// <summary>

@@ -207,10 +207,7 @@ public class UnityIOSBridge : MonoBehaviour
 
 	public static int WegotYelpApp()
 	{
-		int isYelp = 10;
-		isYelp = isYelpInstalled();
-
-		return isYelp;
+		return isYelpInstalled();
 
 	}
 

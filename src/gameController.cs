@@ -940,8 +940,7 @@ public class gameController : MonoBehaviour
             int oldTargetIndex = listOfIndex.Count;
             listOfIndex.Remove(i);
             int newTargetIndex = listOfIndex.Count;
-            int listCount = listOfIndex.Count;
-            if (listCount > 0)
+            if (listOfIndex.Count > 0)
             {
                 int __randomIndexinsideMtd = UnityEngine.Random.Range(0, listOfIndex.Count);
                 targetIndex = listOfIndex[__randomIndexinsideMtd];
@@ -1253,7 +1252,6 @@ public class gameController : MonoBehaviour
                     {
                         tile1 = hit.collider.gameObject;
                         tile1Tag = tile1.tag;
-                        Transform touchTransform = tile1.transform;
                         OnRewardKeyTouch();
                         tempPosTile1 = tile1.transform.localPosition;
                         tile1Children = tile1.GetComponentsInChildren<Transform>(true);
@@ -1560,8 +1558,7 @@ public class gameController : MonoBehaviour
 
     IEnumerator MoveCameraRandom()
     {
-        bool move = true;
-        while (move)
+        while (true)
         {
             float xpos = UnityEngine.Random.Range(-4.8f, 27.7f);
             float xToxDiff = xpos - -4.8f;
@@ -1940,7 +1937,6 @@ public class gameController : MonoBehaviour
         int matched = 0;
         progressByteList = new List<byte>();
         progressByteList.Add((byte)'U');
-        bool debug = false;
         for (int i = 0; i < letterObjects.Count; i++)
         {
             GameObject letterGamObject = letterObjects[i];
@@ -1967,7 +1963,6 @@ public class gameController : MonoBehaviour
                 }
                 progressByteList.Add((byte)letter);
                 matched++;
-                debug = true;
             }
             else if (donotDestroy.gameModeEasy && rendererLetter.material.name == "lettermat")
             {//use the material instead of the active state for toggling between
@@ -2190,8 +2185,7 @@ public class gameController : MonoBehaviour
     }
     public void setHeartTimer()
     {
-        string currentDateTime = savPlayerHeartTimer;
-        DateTime lastTime = DateTime.ParseExact(currentDateTime, "yyyyMMddHHmm", null);
+        DateTime lastTime = DateTime.ParseExact(savPlayerHeartTimer, "yyyyMMddHHmm", null);
 
         DateTime currentTime = System.DateTime.Now;
 
@@ -2273,8 +2267,7 @@ public class gameController : MonoBehaviour
     }
     public IEnumerator checkHeart()
     {
-        bool never = true;
-        while (never)
+        while (true)
         {
             setHeartTimer();
             

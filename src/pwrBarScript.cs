@@ -140,7 +140,6 @@ public class pwrBarScript : MonoBehaviour {
 	public void DisplayPowerUPDetailsOnTOuch(){
 		string powerName = string.Empty;
 		GameObject touchedTile = touchedGameObject ();
-		GameObject powerUpObj = touchedPower;
 		Dictionary<string,string> powerSummary = new Dictionary<string,string>(){
 			{"longswap","|Long Swap|\n Activate to move any letter to the 'highlighted' tile"},
 			{"unravel","|Reveal|\nActivate to reveal the correct letter at the 'touched' position"},
@@ -162,8 +161,8 @@ public class pwrBarScript : MonoBehaviour {
 		}
 
 
-		if (touchedTile != null && touchedTile.tag != "emptySlot" && powerUpObj!=null) {
-			powerName = powerUpObj.GetComponent<Image> ().sprite.name;
+		if (touchedTile != null && touchedTile.tag != "emptySlot" && touchedPower!=null) {
+			powerName = touchedPower.GetComponent<Image> ().sprite.name;
 		
 		}
 
@@ -175,7 +174,6 @@ public class pwrBarScript : MonoBehaviour {
                 StopCoroutine (descriptionFade);
             }
 			descriptionFade = StartCoroutine(gameController.homeTimeAnimScript.fadeText (powerDescription, powerSummary [powerName]));
-			touchedTile = null;
 
 		}
 	}

@@ -44,8 +44,6 @@ public class skillTreeScript : MonoBehaviour
         // make the skilltree icon visiable
         icnArr[j].SetActive(true);
 
-        //get the color of the icon
-        Color clr = icnArr[j].GetComponent<Image>().color;
         // make visiable icon's color white
         icnArr[j].GetComponent<Image>().color = new Color(Color.white.r, Color.white.g, Color.white.b, 1f);
 
@@ -87,7 +85,6 @@ public class skillTreeScript : MonoBehaviour
     {
       // With no levels unlocked, index 1 is the first level to buy.
       icnArr[1].SetActive(true);
-      Color clr = icnArr[1].GetComponent<Image>().color;
 
       if (gameController.savPowerShard["current"] >= gameController.savPowerShard["required"])
       {
