@@ -158,7 +158,7 @@ public class HomeTimeAnim : MonoBehaviour {
 
 	public IEnumerator SetProfilePic(){
 
-		var aCurrentUser = Firebase.Auth.FirebaseAuth.DefaultInstance;
+		var auth = Firebase.Auth.FirebaseAuth.DefaultInstance;
 
 		// Up to four attempts, each after a 10-second wait, so the photo is fetched 10 seconds
 		// after the start at the earliest and 40 seconds at the latest. Setting countTry to 4 ends
@@ -167,7 +167,7 @@ public class HomeTimeAnim : MonoBehaviour {
 			yield return new WaitForSeconds (10f);
 
 			if (Facebook.Unity.FB.IsLoggedIn) { 
-				cUser = aCurrentUser.CurrentUser;
+				cUser = auth.CurrentUser;
 
 				/// Get user picture
 

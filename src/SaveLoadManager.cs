@@ -97,18 +97,18 @@ public static class saveLoadManager {
         savParippu = FtueScript.Instance.MakeParippu();
         //Convert to cloud;
         BinaryFormatter bFormatter = new BinaryFormatter();
-        MemoryStream savtream = new MemoryStream();
+        MemoryStream stream = new MemoryStream();
         playerData savePlayerData = new playerData();
 
 
-        bFormatter.Serialize(savtream, savePlayerData);
+        bFormatter.Serialize(stream, savePlayerData);
 
         // ToArray copies the bytes, so closing the stream afterwards does not affect them.
-        dataToSaveToCloud = savtream.ToArray();
+        dataToSaveToCloud = stream.ToArray();
 
         GPG_CloudSaveSystem.Instance.SaveToCloud(dataToSaveToCloud);
 
-        savtream.Close();
+        stream.Close();
 
 
 
@@ -145,17 +145,17 @@ public static class saveLoadManager {
             {
                 BinaryFormatter bFormatter = new BinaryFormatter();
                 bFormatter.Binder = new SaveDataBinder();
-                MemoryStream savtream = new MemoryStream(dataToLoad);
+                MemoryStream stream = new MemoryStream(dataToLoad);
 
                 //Convert Back
-                savtream.Write(dataToLoad, 0, dataToLoad.Length);
+                stream.Write(dataToLoad, 0, dataToLoad.Length);
                 // Rewinds so Deserialize reads from the first byte.
-                savtream.Seek(0, SeekOrigin.Begin);
+                stream.Seek(0, SeekOrigin.Begin);
 
                 Debug.Log("loading cloud...");
 
-                dataLoadedFromCloud = bFormatter.Deserialize(savtream) as playerData;
-                savtream.Close();
+                dataLoadedFromCloud = bFormatter.Deserialize(stream) as playerData;
+                stream.Close();
 
                 hasCloudDataLoaded = true;//helps to block game data controller
 

@@ -59,8 +59,8 @@ public class SetUpQuest : MonoBehaviour
             CheckIfQuestIsDone();
         // Elapsed time since the current batch was dealt; at exactly 8 hours none of the branches
         // below run.
-        var diffToCurrtTin = System.DateTime.Now.Subtract(gameController.savQuestTimer);
-        double totalHrs = diffToCurrtTin.TotalHours;
+        var timeSinceDeal = System.DateTime.Now.Subtract(gameController.savQuestTimer);
+        double totalHrs = timeSinceDeal.TotalHours;
         var hrsToComeBack = gameController.savQuestTimer.AddHours(8);
      
         // All three rewards claimed inside the window, so only the return time is shown, e.g.
@@ -90,8 +90,8 @@ public class SetUpQuest : MonoBehaviour
 
     public void StartQuest()
     {
-        var diffToCurrtTin = System.DateTime.Now.Subtract(gameController.savQuestTimer);
-        double totalHrs = diffToCurrtTin.TotalHours;
+        var timeSinceDeal = System.DateTime.Now.Subtract(gameController.savQuestTimer);
+        double totalHrs = timeSinceDeal.TotalHours;
         if (totalHrs > 8)
         {
             SetUpQuestGameObjects();
@@ -108,8 +108,8 @@ public class SetUpQuest : MonoBehaviour
     /// </summary>
     void ShowQuestCompleteButNotClaimed()
     {
-        var diffToCurrtTin = System.DateTime.Now.Subtract(gameController.savQuestTimer);
-        double totalHrs = diffToCurrtTin.TotalHours;
+        var timeSinceDeal = System.DateTime.Now.Subtract(gameController.savQuestTimer);
+        double totalHrs = timeSinceDeal.TotalHours;
         if (totalHrs > 8)
         {
             questReady.SetActive(true);
@@ -253,8 +253,8 @@ public class SetUpQuest : MonoBehaviour
 
     void  MakeCurrentQuestDict()
     {
-        var diffToCurrtTin = System.DateTime.Now.Subtract(gameController.savQuestTimer);
-        double totalHrs = diffToCurrtTin.TotalHours;
+        var timeSinceDeal = System.DateTime.Now.Subtract(gameController.savQuestTimer);
+        double totalHrs = timeSinceDeal.TotalHours;
         if (totalHrs> 8)
         {
         gameController.savCurrentQuestData = new Dictionary<int, Dictionary<string, int>>();
@@ -329,7 +329,7 @@ public class SetUpQuest : MonoBehaviour
     /// Wires the third quest's click to the given action, adding a Button first when the object has
     /// none.
     /// </summary>
-    void AddButtonAndDelegateToLasteQuestDifferent(System.Action delegateMethod)
+    void AddButtonAndDelegateToLastQuestDifferent(System.Action delegateMethod)
     {
         try
         {
@@ -398,12 +398,12 @@ public class SetUpQuest : MonoBehaviour
         if (quest.Contains("Rate"))
         {
             // Each call replaces the listener added before, so a redrawn panel still runs it once.
-            AddButtonAndDelegateToLasteQuestDifferent(buttonsManager.buttonsManagerScript.RateOnPlayStore);
+            AddButtonAndDelegateToLastQuestDifferent(buttonsManager.buttonsManagerScript.RateOnPlayStore);
             return 1;
         }
         else if (quest.Contains("Facebook"))
         {
-            AddButtonAndDelegateToLasteQuestDifferent(multiplayerLogin.multiplayerLoginScript.OnQuestFbLoginClick);
+            AddButtonAndDelegateToLastQuestDifferent(multiplayerLogin.multiplayerLoginScript.OnQuestFbLoginClick);
             return 1;
         }
         else if (quest.Contains("Invite"))
@@ -443,8 +443,8 @@ public class SetUpQuest : MonoBehaviour
         {
                 for (int i = 0; i < gameController.savCurrentQuestData.Count; i++)
                 {
-                List<string> keyValuePairOfDict = gameController.savCurrentQuestData[i].Keys.ToList();
-                foreach (var ky in keyValuePairOfDict)
+                List<string> questKeys = gameController.savCurrentQuestData[i].Keys.ToList();
+                foreach (var ky in questKeys)
                 {
                     if (gameController.savCurrentQuestData[i][ky] > 0)
                     {

@@ -11,7 +11,7 @@ public class SolutionCalculator : MonoBehaviour
     /// positions) from the current layout to one where every letter stands on a solution position of its character;
     /// the fewest slides become the game's moves (gameController.totalMoves and the moves label).
     /// </summary>
-    public void MinimiumMovesToSolve(List<Vector2> emptyPositions, List<Vector2> letterPositions, List<Vector2> solutionPositions, List<Vector2> relevantPositions)
+    public void MinimumMovesToSolve(List<Vector2> emptyPositions, List<Vector2> letterPositions, List<Vector2> solutionPositions, List<Vector2> relevantPositions)
     {
         int cells = relevantPositions.Count;
         // letterObjects are made in the word's order, so letter i is wordOri[i]; solution position i wants wordOri[i] too.

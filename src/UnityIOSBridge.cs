@@ -74,9 +74,9 @@ public class UnityIOSBridge : MonoBehaviour
 			// Int Random.Range excludes the upper bound, so the roll is 1 to 8 and fits in one
 			// byte. A roll message is always two bytes: 0x52, then the roll.
 			multiplayerRandomNo = UnityEngine.Random.Range(1,9);
-			byte[] alpha = {0x52,(byte)multiplayerRandomNo};
-			SentMultiplayerMessageToIOs(alpha);
-			Debug.Log("Random no sent: "+alpha[1].ToString()+", "+alpha.Length);
+			byte[] rollMessage = {0x52,(byte)multiplayerRandomNo};
+			SentMultiplayerMessageToIOs(rollMessage);
+			Debug.Log("Random no sent: "+rollMessage[1].ToString()+", "+rollMessage.Length);
 		}
 		else if(param == "message")
 		{
@@ -94,8 +94,8 @@ public class UnityIOSBridge : MonoBehaviour
 						multiplayerRandomNo = UnityEngine.Random.Range(1,9);
 						// On a tie this side rolls again and resends. The stored roll is replaced,
 						// so the next peer roll is compared with the new one.
-						byte[] bravo = {0x52,(byte)multiplayerRandomNo};
-						SentMultiplayerMessageToIOs(bravo);
+						byte[] rollMessage = {0x52,(byte)multiplayerRandomNo};
+						SentMultiplayerMessageToIOs(rollMessage);
 						Debug.Log("Random number was a tie");
 					}
 					else if(recvData[1] > multiplayerRandomNo)

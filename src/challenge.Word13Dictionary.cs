@@ -16,7 +16,7 @@ public partial class challenge : MonoBehaviour
         // definition as the value. The collection initializer calls Add for each entry, so a
         // repeated key throws ArgumentException and the method fails before any word is chosen.
         // Every key must stay thirteen letters long, because this method never checks the length.
-        Dictionary<string, string> Word13Dictionary = new Dictionary<string, string>()
+        Dictionary<string, string> allWords = new Dictionary<string, string>()
         {
             {"COMMUNICATION", "Something That Is Communicated By Or To Or Between People Or Groups"},
             {"DISAPPEARANCE", "The Act Of Leaving Secretly Or Without Explanation"},
@@ -2126,18 +2126,18 @@ public partial class challenge : MonoBehaviour
             // to Count - 1. For example, with 1,500 entries the index is between 0 and 1,499, and
             // any entry can be chosen. An empty table would give Range(0, 0), which returns 0, and
             // the ElementAt call below would then throw.
-            int index = UnityEngine.Random.Range(0, Word13Dictionary.Count);
+            int index = UnityEngine.Random.Range(0, allWords.Count);
             // ElementAt walks the dictionary's enumeration up to the index, so the cost grows with
             // the index. Which word sits at a given index depends on Dictionary's internal order
             // rather than on guaranteed insertion order. That is fine for a random draw, but the
             // same index should not be expected to give the same word in another context.
-            word = Word13Dictionary.ElementAt(index).Key;
+            word = allWords.ElementAt(index).Key;
         }
 
         // The indexer throws KeyNotFoundException when the word is missing. So a word from outside
         // the table stops the method here, after the word field has already been set but before
         // wordMeaning is updated.
-        wordMeaning = Word13Dictionary[word];
+        wordMeaning = allWords[word];
         
         // Returns the same value that was stored in the word field, so callers can use either one.
         return word;

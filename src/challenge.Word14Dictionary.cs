@@ -14,7 +14,7 @@ public partial class challenge : MonoBehaviour
     {
         // The table is rebuilt on every call, so a word added here is available on the next call
         // without any other change.
-        Dictionary<string, string> d = new Dictionary<string, string>()
+        Dictionary<string, string> allWords = new Dictionary<string, string>()
         {
             {"ABDOMINOPLASTY", "Cosmetic Surgery Of The Abdomen To Remove Wrinkles And Tighten The Skin Over The Stomach"},
             {"ACCOMPLISHMENT", "The Action Of Accomplishing Something"},
@@ -1231,16 +1231,16 @@ public partial class challenge : MonoBehaviour
             // The integer overload of Random.Range excludes its upper bound, so randind falls
             // between 0 and Count - 1. With 3 entries, for example, it is 0, 1 or 2, and ElementAt
             // stays in range.
-            var randind = UnityEngine.Random.Range(0,d.Count);
+            var randind = UnityEngine.Random.Range(0,allWords.Count);
             // ElementAt walks the dictionary's enumeration, so picking an entry costs time that
             // grows with the table's size.
-            word = d.ElementAt(randind).Key;
+            word = allWords.ElementAt(randind).Key;
         }
         
         // The clue is always looked up from the chosen word. In solo play the key always exists,
         // because it came from the table; in multiplayer a missing key throws
         // KeyNotFoundException, and a null word throws ArgumentNullException.
-        wordMeaning = d[word];
+        wordMeaning = allWords[word];
         // The returned string equals the word field, so callers can use either one.
         return word;
     }

@@ -391,13 +391,13 @@ public partial class challenge : MonoBehaviour {
 			// already holds the new value while wordMeaning still holds the previous one.
 			word = selWord;
 		} else {
-			// The int overload of Random.Range excludes its upper bound, so myNumber is always a
-			// valid index from 0 to Count - 1. With 300 entries, for example, it lies in 0..299.
-			int myNumber = Random.Range (0, myDictionary.Count);
+			// The int overload of Random.Range excludes its upper bound, so index is always a
+			// valid one, from 0 to Count - 1. With 300 entries, for example, it lies in 0..299.
+			int index = Random.Range (0, myDictionary.Count);
 			// ElementAt walks the dictionary's enumeration up to the chosen index, so the cost
-			// grows with myNumber. Enumeration order is not part of Dictionary's contract, but
+			// grows with index. Enumeration order is not part of Dictionary's contract, but
 			// each key appears exactly once, so every word has the same chance of being picked.
-			word = myDictionary.ElementAt (myNumber).Key;
+			word = myDictionary.ElementAt (index).Key;
 		}
 		// The indexer uses the dictionary's default comparer, which is ordinal and case-sensitive,
 		// so a multiplayer word must match a key exactly, in upper case. A key that is absent

@@ -336,7 +336,7 @@ public class gameController : MonoBehaviour
 
     }
 
-    private void MegeWithCloudData()
+    private void MergeWithCloudData()
     {
         if (donotDestroy.isFirstTimeCloudLoad && saveLoadManager.hasCloudDataLoaded)
         {
@@ -616,8 +616,8 @@ public class gameController : MonoBehaviour
     {
         float targetFillAmt = Mathf.Clamp01(savPlayerInventory["battery"] / 10F);
         float timetofill = 2;
-        GameObject halow = obj.transform.GetChild(1).gameObject;
-        halow.SetActive(true);
+        GameObject halo = obj.transform.GetChild(1).gameObject;
+        halo.SetActive(true);
         Image fillimg = obj.GetComponent<Image>();
         float currentFillAmt = fillimg.fillAmount;
         float t = 0f;
@@ -628,7 +628,7 @@ public class gameController : MonoBehaviour
             yield return null;
 
         }
-        halow.SetActive(false);
+        halo.SetActive(false);
     }
     public void setUpUiInfo()
     {
@@ -690,12 +690,12 @@ public class gameController : MonoBehaviour
         key3dTrigger.medalArrayIndex = -1;
     }
 
-    void recordOppontProgress()
+    void recordOpponentProgress()
     {
         if (progressUpdateCharList.Count < 12)
         {
             Transform[] oppLetterImgs = oppProTop.GetComponentsInChildren<Transform>();
-            List<Sprite> LtrCho = new List<Sprite>();
+            List<Sprite> letterSprites = new List<Sprite>();
             foreach (char ch in progressUpdateCharList)
             {
                 bool letterFilled = false;
@@ -703,13 +703,13 @@ public class gameController : MonoBehaviour
                 {
                     if (pg.name.Contains(ch))
                     {
-                        LtrCho.Add(pg.GetComponent<SpriteRenderer>().sprite);
+                        letterSprites.Add(pg.GetComponent<SpriteRenderer>().sprite);
                         letterFilled = true;
                     }
                 }
                 if (!letterFilled)
                 {
-                    LtrCho.Add(slotPrefab.GetComponent<SpriteRenderer>().sprite);
+                    letterSprites.Add(slotPrefab.GetComponent<SpriteRenderer>().sprite);
                 }
             }
             int forStarIndex = 6 - (progressUpdateCharList.Count / 2);
@@ -717,7 +717,7 @@ public class gameController : MonoBehaviour
             for (int j = forStarIndex; j < (forStarIndex + progressUpdateCharList.Count); j++)
             {
                 Image oppImgSprite = oppLetterImgs[j].gameObject.GetComponent<Image>();
-                oppImgSprite.sprite = LtrCho[i];
+                oppImgSprite.sprite = letterSprites[i];
                 oppImgSprite.color = Color.white;
                 i++;
             }
@@ -730,7 +730,7 @@ public class gameController : MonoBehaviour
     {
         if (setMultiPlayerBoard)
         {
-            byte[] byteMessage = serializeAsVectro2Class();
+            byte[] byteMessage = serializeAsVector2Class();
             bool reliable = true;
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
@@ -744,7 +744,7 @@ public class gameController : MonoBehaviour
 
         }
     }
-    void reciveBoardPos()
+    void receiveBoardPos()
     {
         boardPositions = multiPLayerBoardpos;
         opponentProgress.SetActive(true);
@@ -765,9 +765,9 @@ public class gameController : MonoBehaviour
         int i = 0;
         foreach (int row in RowPosition)
         {
-            foreach (int cloumn in ColumnPosition)
+            foreach (int column in ColumnPosition)
             {
-                boardPositionsOri[i] = new Vector2(cloumn, row);
+                boardPositionsOri[i] = new Vector2(column, row);
                 i++;
             }
         }
@@ -789,7 +789,7 @@ public class gameController : MonoBehaviour
         EmptyTileInstantiation();
         if (savPlayerStats["level"] >= 20)
         {
-            StartCoroutine(CalculateMinimumMOves());
+            StartCoroutine(CalculateMinimumMoves());
         }
     }
 
@@ -937,14 +937,14 @@ public class gameController : MonoBehaviour
         {
             // Get random index of arr excluding i
             int targetIndex;
-            int oldTargetIndex = listOfIndex.Count;
+            int countBeforeRemove = listOfIndex.Count;
             listOfIndex.Remove(i);
-            int newTargetIndex = listOfIndex.Count;
+            int countAfterRemove = listOfIndex.Count;
             if (listOfIndex.Count > 0)
             {
-                int __randomIndexinsideMtd = UnityEngine.Random.Range(0, listOfIndex.Count);
-                targetIndex = listOfIndex[__randomIndexinsideMtd];
-                if (oldTargetIndex != newTargetIndex) { listOfIndex.Add(i); }
+                int randomIndex = UnityEngine.Random.Range(0, listOfIndex.Count);
+                targetIndex = listOfIndex[randomIndex];
+                if (countBeforeRemove != countAfterRemove) { listOfIndex.Add(i); }
                 //now remove the selected target index
                 listOfIndex.Remove(targetIndex);
             }
@@ -1057,10 +1057,10 @@ public class gameController : MonoBehaviour
         yield return null;
     }
 
-    IEnumerator CalculateMinimumMOves()
+    IEnumerator CalculateMinimumMoves()
     {
         SolutionCalculator minMovScript = this.gameObject.GetComponent<SolutionCalculator>();
-        List<Vector2> currEmtyTilePos = new List<Vector2>
+        List<Vector2> currEmptyTilePos = new List<Vector2>
         {
             emptyTiles[0].transform.localPosition,
             emptyTiles[1].transform.localPosition
@@ -1071,7 +1071,7 @@ public class gameController : MonoBehaviour
         {
             currentLetterPos.Add(item.transform.localPosition);
         }
-        minMovScript.MinimiumMovesToSolve(currEmtyTilePos, currentLetterPos, boardPositionsOri.Take(wordOri.Length).ToList(), releventBoardPositions);
+        minMovScript.MinimumMovesToSolve(currEmptyTilePos, currentLetterPos, boardPositionsOri.Take(wordOri.Length).ToList(), releventBoardPositions);
         yield return null;
     }
 
@@ -1165,7 +1165,7 @@ public class gameController : MonoBehaviour
     void Update()
     {
         RunOnceInUpdate();
-        MegeWithCloudData();
+        MergeWithCloudData();
 
         //Extra Tile ActivateD
         
@@ -1212,7 +1212,7 @@ public class gameController : MonoBehaviour
         //These boolean condotion cheks for game trigger for both normal and multiplayer games
         if (HomeTimeAnim.setUpGameboardOk && recMultiPlayerBoard && !setMultiPlayerBoard)
         {
-            generatePositions(reciveBoardPos);
+            generatePositions(receiveBoardPos);
             HomeTimeAnim.setUpGameboardOk = false;
             recMultiPlayerBoard = false;
         }
@@ -1268,20 +1268,20 @@ public class gameController : MonoBehaviour
                         }
                         if (tile1 && powerUpActivated)
                         {
-                            foreach (GameObject nothing in emptyTiles)
+                            foreach (GameObject emptyTile in emptyTiles)
                             {
                                 //find if the touchpower itself is active so as to exclude the power that has just been activated
-                                Transform[] allTransforms = nothing.GetComponentsInChildren<Transform>(true);//starts from parent
+                                Transform[] allTransforms = emptyTile.GetComponentsInChildren<Transform>(true);//starts from parent
                                 ParticleSystem.NoiseModule powerParticleNoise = allTransforms[2].GetComponent<ParticleSystem>().noise;
                                 Transform powerTransform = allTransforms[1];//when it gets activato by default it have power particle noise effect
 
                                 //for long swap reverts back
                                 if (powerTransform.name.Contains("longswap") && !powerParticleNoise.enabled)
                                 {//allTransform array particle 2(not activated)for long swpa
-                                    StartCoroutine(MoveToPosition(tile1.transform, nothing.transform.localPosition, 0.23f));
+                                    StartCoroutine(MoveToPosition(tile1.transform, emptyTile.transform.localPosition, 0.23f));
                                     PlayAudio.Instance.playAudioInstance(14);//
                                     powerUpActivated = false;
-                                    nothing.transform.localPosition = (tempPosTile1);//
+                                    emptyTile.transform.localPosition = (tempPosTile1);//
                                     powerParticleNoise.enabled = true;
                                     allTransforms[2].gameObject.SetActive(false);
                                     totalMoves = totalMoves - 1;
@@ -1313,8 +1313,8 @@ public class gameController : MonoBehaviour
                                         //add logic so the clue letter isnt the power tile itsef 
                                         if (clueLetterOnboard.localPosition != tempPosTile1)
                                         {
-                                            tile1.transform.localPosition = nothing.transform.localPosition;
-                                            StartCoroutine(MoveToPosition(nothing.transform, clueLetterOnboard.transform.localPosition, 0.23f));
+                                            tile1.transform.localPosition = emptyTile.transform.localPosition;
+                                            StartCoroutine(MoveToPosition(emptyTile.transform, clueLetterOnboard.transform.localPosition, 0.23f));
                                             StartCoroutine(MoveToPosition(clueLetterOnboard.transform, tempPosTile1, 0.23f));
                                             PlayAudio.Instance.playAudioInstance(14);
                                             powerUpActivated = false;
@@ -1380,10 +1380,10 @@ public class gameController : MonoBehaviour
                     RegularTileSwap();
                     if (tile1 && tile2 && !tile1.name.Equals(tile2.name) && tile1Tag.Equals("letter") && tile2Tag.Equals("letter") && powerUpActivated)
                     {
-                        foreach (GameObject nothing in emptyTiles)
+                        foreach (GameObject emptyTile in emptyTiles)
                         {
                             //find if the touchpower itself is active so as to exclude the power that has just been activated
-                            Transform[] allTransforms = nothing.GetComponentsInChildren<Transform>(true);//starts from parent
+                            Transform[] allTransforms = emptyTile.GetComponentsInChildren<Transform>(true);//starts from parent
                             ParticleSystem.NoiseModule powerParticleNoise = allTransforms[2].GetComponent<ParticleSystem>().noise;
                             Transform powerTransform = allTransforms[1];//when it gets activato by default it have power particle noise effect                                                         
                             if (powerTransform.name.Contains("switch") && !powerParticleNoise.enabled)
@@ -1492,7 +1492,7 @@ public class gameController : MonoBehaviour
 
         if (isProgrsUpdtMesgRecvd)
         {
-            recordOppontProgress();
+            recordOpponentProgress();
         }
     }
 
@@ -1538,10 +1538,10 @@ public class gameController : MonoBehaviour
         }
         foreach (GameObject gameOb in letterObjects)
         {
-            Vector3 localPosArround = gameOb.transform.localPosition;
-            if (boardPositionForPowerTouchAnim.ContainsKey(localPosArround))
+            Vector3 localPosAround = gameOb.transform.localPosition;
+            if (boardPositionForPowerTouchAnim.ContainsKey(localPosAround))
             {
-                StartCoroutine(MoveToPosition(gameOb.transform, boardPositionForPowerTouchAnim[localPosArround], 0.1f));
+                StartCoroutine(MoveToPosition(gameOb.transform, boardPositionForPowerTouchAnim[localPosAround], 0.1f));
             }
         }
     }
@@ -1716,11 +1716,11 @@ public class gameController : MonoBehaviour
     }
     public void ExtraTileActivate()
     {
-        GameObject extaEmptyTile = emptyTiles[emptyTiles.Count - 1];
-        extaEmptyTile.SetActive(true);
+        GameObject extraEmptyTile = emptyTiles[emptyTiles.Count - 1];
+        extraEmptyTile.SetActive(true);
         powerUpParticleTile1.gameObject.SetActive(false);
 
-        extraTilePos = extaEmptyTile.transform.localPosition;
+        extraTilePos = extraEmptyTile.transform.localPosition;
         isExtratile = true;
         extraTileStartTime = Time.time;
         powerUpActivated = false;
@@ -1939,18 +1939,18 @@ public class gameController : MonoBehaviour
         progressByteList.Add((byte)'U');
         for (int i = 0; i < letterObjects.Count; i++)
         {
-            GameObject letterGamObject = letterObjects[i];
-            SpriteRenderer rendererLetter = letterGamObject.GetComponent<SpriteRenderer>();
+            GameObject letterGameObject = letterObjects[i];
+            SpriteRenderer rendererLetter = letterGameObject.GetComponent<SpriteRenderer>();
             char letter = Convert.ToChar(rendererLetter.sprite.name);
-            Vector2 position = letterGamObject.transform.localPosition;
-            Animator animatorLeter = letterGamObject.GetComponent<Animator>();
+            Vector2 position = letterGameObject.transform.localPosition;
+            Animator animatorLetter = letterGameObject.GetComponent<Animator>();
             Dictionary<char, List<Vector2>> letterDictionary = LetterPositionDict();
             if (letterDictionary[letter].Contains(position))
             {
                 if (donotDestroy.gameModeEasy && rendererLetter.material.name != "lettermat")
                 {
-                    animatorLeter.runtimeAnimatorController = letterAnimator;
-                    animatorLeter.SetFloat("speed", 1);
+                    animatorLetter.runtimeAnimatorController = letterAnimator;
+                    animatorLetter.SetFloat("speed", 1);
                     StartCoroutine(LetterColorAnim(rendererLetter));
                 }
                 else
@@ -2451,7 +2451,7 @@ public class gameController : MonoBehaviour
 
     }
     //serilization class
-    byte[] serializeAsVectro2Class()
+    byte[] serializeAsVector2Class()
     {
         var bf = new BinaryFormatter();
         var ms = new MemoryStream();
@@ -2562,9 +2562,9 @@ public class gameController : MonoBehaviour
         var ms = new MemoryStream();
         ms.Write(source, 0, source.Length);
         ms.Seek(0, SeekOrigin.Begin);
-        serializableProfileCalss serSerializableProfile = (bf.Deserialize(ms)) as serializableProfileCalss;
+        serializableProfileCalss serProfile = (bf.Deserialize(ms)) as serializableProfileCalss;
         ms.Close();
-        return serSerializableProfile;
+        return serProfile;
     }
     public static serializableProfileNoFbClass DeserializeNoFbProfile(byte[] source)
     {
@@ -2573,9 +2573,9 @@ public class gameController : MonoBehaviour
         var ms = new MemoryStream();
         ms.Write(source, 0, source.Length);
         ms.Seek(0, SeekOrigin.Begin);
-        serializableProfileNoFbClass serSerializablePNplayerlvl = (bf.Deserialize(ms)) as serializableProfileNoFbClass;
+        serializableProfileNoFbClass serNonFbProfile = (bf.Deserialize(ms)) as serializableProfileNoFbClass;
         ms.Close();
-        return serSerializablePNplayerlvl;
+        return serNonFbProfile;
     }
     public List<GameObject> GetInstantitedEmptyTiles()
     {

@@ -104,7 +104,7 @@ public class RoundTests
     {
         List<Vector2> relevant = Enumerable.Range(0, word.Length + 2).Select(i => TestGame.Target(word, i)).Select(t => new Vector2(t.x, t.y)).ToList();
         gameController.wordOri = word;
-        gameController.gameControllerScript.GetComponent<SolutionCalculator>().MinimiumMovesToSolve(
+        gameController.gameControllerScript.GetComponent<SolutionCalculator>().MinimumMovesToSolve(
             relevant.Skip(word.Length).ToList(), cells.Select(c => relevant[c]).ToList(), relevant.Take(word.Length).ToList(), relevant);
         Assert.Equal(gameController.totalMoves.ToString(), gameController.gameControllerScript.movesText.text);
         return gameController.totalMoves;
