@@ -262,18 +262,18 @@ public class SetUpQuest : MonoBehaviour
             // from now.
             gameController.savQuestTimer = System.DateTime.Now;
 
-            List<int> ExcludeInt = new List<int>();
+            List<int> takenCategories = new List<int>();
         for (int i = 0; i < 3; i++)
             {
                  var randomDictNo = Random.Range(0, ConstructQuestDataDict().Count);
                  
                 // Each slot takes a different category; four categories are enough for three
                 // slots, so the loop ends.
-                while (ExcludeInt.Contains(randomDictNo))
+                while (takenCategories.Contains(randomDictNo))
                 {
                     randomDictNo = Random.Range(0, ConstructQuestDataDict().Count);
                 }
-                ExcludeInt.Add(randomDictNo);
+                takenCategories.Add(randomDictNo);
                 var randomQuestDictNo = Random.Range(0, ConstructQuestDataDict()[randomDictNo].Count);
                 var randomQuest = ConstructQuestDataDict()[randomDictNo].ElementAt(randomQuestDictNo).Key;
                 // A slot stores a single key, the quest text, whose value starts at the full

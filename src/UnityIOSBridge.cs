@@ -201,8 +201,7 @@ public class UnityIOSBridge : MonoBehaviour
 	public static void StartIosMatchMaking()
 	{
 		// Matchmaking receives the level tier 1 to 7, not the raw level.
-		int gameCoefficient = CalculateGameVariation();
-		_StartIosMatchMaking(gameCoefficient);
+		_StartIosMatchMaking(CalculateGameVariation());
 	}
 
 	public static int WegotYelpApp()
